@@ -1,0 +1,99 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+
+namespace FMUDataModel
+{
+    public class PersistentStore<T> : IPersistentStore<T>
+    {
+        string _filePath = "temp.dat";
+        string _appFolder = "";
+        public PersistentStore()
+        {
+            _appFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            _appFolder = _appFolder + "\\Obrefen\\";
+            if (!Directory.Exists(_appFolder))
+            {
+                Directory.CreateDirectory(_appFolder);
+            }
+        }
+
+        public string FileName 
+        {
+            get
+            {
+                return _filePath;
+            }
+            set
+            {
+                _filePath = _appFolder + value;
+            }
+        } 
+
+        public T Read()
+        {
+            T _backupList = default(T);
+
+            Stream openFileStream = null;
+            if (!File.Exists(FileName))
+            {
+                return _backupList;
+            }
+            try
+            {
+                openFileStream = new FileStream(FileName, FileMode.Open);
+                BinaryFormatter deserializer = new BinaryFormatter();
+                _backupList = (T)deserializer.Deserialize(openFileStream);
+
+            }
+            catch (Exception ex)
+            {
+                if (ex is ArgumentException ||
+                     ex is IOException ||
+                     ex is UnauthorizedAccessException)
+                {
+                    return _backupList;
+                }
+                if (ex is System.Security.SecurityException ||
+                    ex is ArgumentNullException ||
+                    ex is System.Runtime.Serialization.SerializationException)
+                {
+                    return _backupList;
+                }
+            }
+            finally
+            {
+                if (openFileStream != null)
+                {
+                    openFileStream.Close();
+                }
+            }
+           
+            return _backupList;
+
+        }
+
+        public void Write(T item)
+        {
+            Stream saveFileStream = null;
+            try
+            {
+                saveFileStream = new FileStream(FileName, FileMode.Create);
+                BinaryFormatter serializer = new BinaryFormatter();
+                serializer.Serialize(saveFileStream, item);
+            }
+            catch (System.Runtime.Serialization.SerializationException)
+            {
+
+                return;
+            }
+            finally
+            {
+                if (saveFileStream != null)
+                {
+                    saveFileStream.Close();
+                }
+            }
+        }
+    }
+}
