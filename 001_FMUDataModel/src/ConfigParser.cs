@@ -166,7 +166,7 @@ namespace FMUDataModel
                 // failed.
                 if(!SafeNativeMethods.WritePrivateProfileString(header, key, valueDefault, FilePath))
                 {
-                    Logger.Log("Error in updating version number in INI File", Logger.Severity.INFO, true, 0);
+                    Logger.Log("Error in updating version number in INI File", Logger.Severity.Info, true, 0);
                     result = false;
                 }
             }

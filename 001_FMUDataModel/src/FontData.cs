@@ -206,6 +206,7 @@ namespace  FMUDataModel
         /// <summary>
         /// Property changed event
         /// </summary>
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
     }
 

@@ -57,6 +57,10 @@ namespace FMUDataModel
         /// </summary>
         public bool IsPSSupported { get; set; }
         /// <summary>
+        /// Whether the font's options can be edited; low-end devices take fonts as they are.
+        /// </summary>
+        public bool EditFontButton { get; set; } = true;
+        /// <summary>
         /// This utility property wrapper is used to find the file isDuplicate
         /// </summary>
         public bool IsNotDuplicateFont

@@ -66,7 +66,7 @@ namespace FMUDataModel
         public int PCLMacro { get; set; }
         public int nConnectivity { get; set; }
         int nDC200SeriesDeivce { get; set; }
-        int nRAMDownload { get; set; }
+        public int nRAMDownload { get; set; }
 
         public bool IsObrefenProduct { get; set; }
         //Font support
@@ -82,6 +82,15 @@ namespace FMUDataModel
         public UserSavedState SavedState { get; set; }
         public bool PCLFormat16Support { get; set; }
         public string MimicPath { get; set; }
+        public bool PJLFileAccessAlertRequired { get; set; }
+
+        /// <summary>
+        /// The models that download fonts to RAM only are the low-end ones.
+        /// </summary>
+        public bool isLowEndDevice()
+        {
+            return nRAMDownload == 1;
+        }
 
         public int PCLFontCount
         {
@@ -152,6 +161,7 @@ namespace FMUDataModel
             }
         }
 
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
         protected virtual void OnPropertyChanged(string propertyName)
         {
