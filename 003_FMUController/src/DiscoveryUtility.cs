@@ -99,7 +99,7 @@ namespace FMUController
         {
             // The end of discovery clears the running flag before raising the completion event, so
             // handlers see IsDiscoveringPrinters as false.
-            if (eType == DeviceDiscoveryClr.DiscoveryCallbackTypeClr.DiscoveryDone)
+            if (eType == DeviceDiscoveryClr.DiscoveryCallbackTypeClr.DISCOVERY_COMPLETE)
             {
                 this.IsDiscoveringPrinters = false;
 
@@ -111,12 +111,12 @@ namespace FMUController
             }
             else if (oDeviceFound.IsNotNull())
             {
-                bool IsDetailedPrinterInfo = oDeviceFound.GetDetailedPrinterInfo();
+                oDeviceFound.GetDetailedPrinterInfo();
 
                 string strIPAddress;
                 // For USB-discovered devices, the text "USB" is stored in IPAddress instead of
                 // calling GetIPAddress.
-                if (oDeviceFound.GetMethodOfDiscovery() == PrintingDeviceClr.DiscoveryTypesClr.DiscoveryUSB)
+                if (oDeviceFound.GetMethodOfDiscovery() == PrintingDeviceClr.DiscoveryTypesClr.DT_USB)
                 {
                     strIPAddress = "USB";
                 }
@@ -179,6 +179,7 @@ namespace FMUController
             printer.nConnectivity = 2;
             printer.PCLFormat16Support = Convert.ToBoolean(profileData.PCLFormat16);
             printer.SupportFlashIfNoHDD = profileData.SupportFlashIfNoHDD;
+            printer.nRAMDownload = profileData.RAMDownload;
 
             // use the model name from profile data when one is given there
             string cptPhrase = "0";
@@ -205,10 +206,10 @@ namespace FMUController
             }
 
             List<PrintingDeviceClr.DiscoveryTypesClr> enumListDiscoveryType = new List<PrintingDeviceClr.DiscoveryTypesClr>();
-            enumListDiscoveryType.Add(PrintingDeviceClr.DiscoveryTypesClr.DiscoveryNetWork);
+            enumListDiscoveryType.Add(PrintingDeviceClr.DiscoveryTypesClr.DT_SNMPBroadcast);
             ModelsToDiscoverClr printerModels = new ModelsToDiscoverClr();
             string strCommString = "public";
-            PrintingDeviceClr.PDLsClr pdlTypeToDiscover = PrintingDeviceClr.PDLsClr.PS;
+            PrintingDeviceClr.PDLsClr pdlTypeToDiscover = PrintingDeviceClr.PDLsClr.PDL_PS;
             _deviceDiscoveryClr.InitializeClr(this.DiscoveryCallback, enumListDiscoveryType, printerModels, strCommString, pdlTypeToDiscover);
             _deviceDiscoveryClr.StartDiscovery();
 
@@ -242,10 +243,10 @@ namespace FMUController
             }
 
             List<PrintingDeviceClr.DiscoveryTypesClr> enumListDiscoveryType = new List<PrintingDeviceClr.DiscoveryTypesClr>();
-            enumListDiscoveryType.Add(PrintingDeviceClr.DiscoveryTypesClr.DiscoveryNetWork);
+            enumListDiscoveryType.Add(PrintingDeviceClr.DiscoveryTypesClr.DT_SNMPBroadcast);
             ModelsToDiscoverClr printerModels = new ModelsToDiscoverClr();
             string strCommString = "public";
-            PrintingDeviceClr.PDLsClr pdlTypeToDiscover = PrintingDeviceClr.PDLsClr.PS;
+            PrintingDeviceClr.PDLsClr pdlTypeToDiscover = PrintingDeviceClr.PDLsClr.PDL_PS;
             _deviceDiscoveryClr.InitializeClr(this.DiscoveryCallback, enumListDiscoveryType, printerModels, strCommString, pdlTypeToDiscover);
 
             // This overload never calls StartDiscovery. The search is only the extended one on the
@@ -298,7 +299,7 @@ namespace FMUController
                 // not added to the discovered list and no event is raised.
                 printer.IPAddress = strIPAddress;
 
-                bool IsDetailedPrinterInfo = oDeviceFound.GetDetailedPrinterInfo();
+                oDeviceFound.GetDetailedPrinterInfo();
 
                 this.SetPrinterDetailsInfo(oDeviceFound, ref printer);
                 this.FillMissingValues(ref printer);

@@ -185,6 +185,38 @@ namespace FMUController
 
         }
 
+        /// <summary>
+        /// Reads the printer's font list afresh and checks that the font is no longer on it
+        /// </summary>
+        public bool IsFontRemoved(string ipAddress, FontData pFontData)
+        {
+            FontListData fontList = GetFontList(ipAddress, true);
+            if (fontList == null)
+            {
+                return false;
+            }
+
+            foreach (FontData f in fontList)
+            {
+                if (f.FontName == pFontData.FontName && f.PDLType == pFontData.PDLType)
+                    return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Asks the printer whether its PJL file access lets fonts be added and deleted. A printer
+        /// that refuses file access answers the font list read with an error, and the list comes
+        /// back empty and marked not applicable.
+        /// </summary>
+        public bool IsAddDeleteFontSupported(PrinterData pPrinter)
+        {
+            CommInterop.FontListClr fontList = new CommInterop.FontUtilityClr().GetPrinterFontListClr(pPrinter.IPAddress,
+                (int)FontUtility.eFontCmd.FontData, (int)FontData.SupportedPDLType.Unknown_PDL, (int)FontUtility.eFilterOption.None);
+            return fontList.Count > 0 || fontList.IsFontsLoaded() == 0;
+        }
+
         public int DeleteFont(string ipAddress, FontData pFontData)
         {
             // Deletion goes by the font's Index on the printer, so the FontData should come from a
@@ -215,7 +247,7 @@ namespace FMUController
             try
             {
                 pList = _fontUtility.ReadPrinterFonts(ipAddress, (int)FontUtility.eFontCmd.FontData,
-                    (int)FontData.SupportedPDLType.Unknown, (int)FontUtility.eFilterOption.None, Clearcacheflag);
+                    (int)FontData.SupportedPDLType.Unknown_PDL, (int)FontUtility.eFilterOption.None, Clearcacheflag);
 
             }
             catch (Exception ex)
@@ -272,10 +304,10 @@ namespace FMUController
             bool bResult = false;
             switch (eOperation)
             {
-                case EnumCollection.BarcodeOperation.Install:
+                case EnumCollection.BarcodeOperation.INSTALL:
                     bResult =_barcodeUtility.Install(pPrinter);
                     break;
-                case EnumCollection.BarcodeOperation.Delete:
+                case EnumCollection.BarcodeOperation.REMOVE:
                     bResult = _barcodeUtility.Delete(pPrinter);
                     break;
 
@@ -283,7 +315,7 @@ namespace FMUController
 
             // When bPrint is set, the test print result replaces the install or delete result, so
             // the return value then reflects only the print.
-            if (eOperation == EnumCollection.BarcodeOperation.TestPrint || bPrint)
+            if (eOperation == EnumCollection.BarcodeOperation.PRINT_ONLY || bPrint)
             {
                 bResult = _barcodeUtility.TestPrint(pPrinter);
             }
@@ -311,7 +343,7 @@ namespace FMUController
             // printer again.
             FontUtility.Cache.RemoveFontList(oPrinter.IPAddress);
             //Check font name belongs to  PS3-PCL then Send PCL then PS
-            if (oFont.TargetPDLType == FontData.SupportedPDLType.PS3_PCL && oFont.PDLType == FontData.SupportedPDLType.PS3)
+            if (oFont.TargetPDLType == FontData.SupportedPDLType.PSANDPCL && oFont.PDLType == FontData.SupportedPDLType.TTF)
             {
                 //Send with option PCL
                 FontUtility.eFontErrorCode sendPCLResult= _fontUtility.SendFontToPrinter(oPrinter, oFont, false, "", FontData.SupportedPDLType.PCL);
@@ -331,11 +363,11 @@ namespace FMUController
             }
             else
             {
-                return _fontUtility.SendFontToPrinter(oPrinter, oFont, false, "", FontData.SupportedPDLType.Unknown);
+                return _fontUtility.SendFontToPrinter(oPrinter, oFont, false, "", FontData.SupportedPDLType.Unknown_PDL);
             }
         }
 
-        public FontUtility.eFontErrorCode ExportFontListToFile(PrinterData oPrinter, FontData oFont, string strFilePath, FontData.SupportedPDLType FontTypeFlag = FontData.SupportedPDLType.Unknown)
+        public FontUtility.eFontErrorCode ExportFontListToFile(PrinterData oPrinter, FontData oFont, string strFilePath, FontData.SupportedPDLType FontTypeFlag = FontData.SupportedPDLType.Unknown_PDL)
         {
             // Unlike AddFont, this leaves the printer's cached font list in place.
             return _fontUtility.SendFontToPrinter(oPrinter, oFont, true, strFilePath, FontTypeFlag);

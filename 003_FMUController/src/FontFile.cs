@@ -16,7 +16,7 @@ namespace FMUController
             if (HasExtension(filePath, EXT_PRN))
             {
                 isPrintFile = true;
-                pdlSubType = FontData.SupportedPDLSubType.Macro;
+                pdlSubType = FontData.SupportedPDLSubType.PRN_File;
             }
 
             if (HasExtension(filePath, EXT_EXP))
@@ -24,11 +24,11 @@ namespace FMUController
                 isPrintFile = true;
                 string content = File.ReadAllText(filePath);
                 if (content.Contains("%!PS-Adobe") && !content.Contains("@PJL"))
-                    pdlSubType = FontData.SupportedPDLSubType.PostScript;
+                    pdlSubType = FontData.SupportedPDLSubType.EXP_PS_File;
                 else if (!content.Contains("%!PS-Adobe") && content.Contains("@PJL"))
-                    pdlSubType = FontData.SupportedPDLSubType.PCL;
+                    pdlSubType = FontData.SupportedPDLSubType.EXP_PCL_File;
                 else
-                    pdlSubType = FontData.SupportedPDLSubType.Generic;
+                    pdlSubType = FontData.SupportedPDLSubType.EXP_File;
             }
 
             return isPrintFile;

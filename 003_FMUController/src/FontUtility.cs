@@ -34,6 +34,22 @@ namespace FMUController
             }
 
         /// <summary>
+        /// What a font list read asks the printer for.
+        /// </summary>
+        public enum eFontCmd
+        {
+            FontData
+        }
+
+        /// <summary>
+        /// Which fonts a font list read keeps.
+        /// </summary>
+        public enum eFilterOption
+        {
+            None
+        }
+
+        /// <summary>
         /// Internal return codes of PrepareForDownloading. They are numbered apart from
         /// eFontErrorCode: 4 here is a macro error, but eInvalidPSFile is also 4, so map them
         /// through the switch in SendFontToPrinter and never cast one to the other.
@@ -280,7 +296,7 @@ loop
                 // Replace removes the root path text but keeps the separator: root "C:\Fonts" and
                 // folder "C:\Fonts\Sub" give "\Sub".
                 FontFilesDataObj.FileName = folder.Replace(strFolderPath, "");
-                FontFilesDataObj.Type = FontFilesData.eFileType.eFolder;
+                FontFilesDataObj.Type = FontFilesData.eFileType.FOLDER;
 
                 lstFontFileFoundByPrinter.Add(FontFilesDataObj);
             }
@@ -289,7 +305,7 @@ loop
             {
                 FontFilesData FontFilesDataObj = new FontFilesData();
                 FontFilesDataObj.FileFullPath = file;
-                FontFilesDataObj.Type = FontFilesData.eFileType.eFile;
+                FontFilesDataObj.Type = FontFilesData.eFileType.FONT;
                 FontData fontData = new FontData();
                 if (GetFontType(file, ref fontData) == true)
                 {
@@ -303,29 +319,29 @@ loop
                     {
                         // A match is by display name, by its TrimPsFontName form, or, for PS
                         // entries, by the file's PostScript name.
-                        if (fd.FontName.Equals(FontFilesDataObj.FileName) || fd.FontName.Equals(TrimPsFontName(FontFilesDataObj.FileName)) || ((fd.PDLType == FontData.SupportedPDLType.eScalablePS || fd.PDLType == FontData.SupportedPDLType.eScalablePS1) && fd.FontName.Equals(fontData.PSFontName)))
+                        if (fd.FontName.Equals(FontFilesDataObj.FileName) || fd.FontName.Equals(TrimPsFontName(FontFilesDataObj.FileName)) || ((fd.PDLType == FontData.SupportedPDLType.PS || fd.PDLType == FontData.SupportedPDLType.PSForm) && fd.FontName.Equals(fontData.PSFontName)))
                         {
                             // A generic font can convert to both PCL and PS; each form already on
                             // the printer removes that conversion.
-                            if (FontFilesDataObj.FontType == FontData.SupportedPDLType.eGenericPDL)
+                            if (FontFilesDataObj.FontType == FontData.SupportedPDLType.TTF)
                             {
-                                if (fd.PDLType == FontData.SupportedPDLType.eTraditionalPCL || fd.PDLType == FontData.SupportedPDLType.ePCLMacro)
+                                if (fd.PDLType == FontData.SupportedPDLType.PCL || fd.PDLType == FontData.SupportedPDLType.PCLMacro)
                                 {
                                     IsPCLExist = true;
-                                    FontFilesDataObj.TTFSupportedConversion &= ~FontData.eTTFSupportedConversion.ePCL;
+                                    FontFilesDataObj.TTFSupportedConversion &= ~FontData.eTTFSupportedConversion.PCL;
                                 }
-                                if (fd.PDLType == FontData.SupportedPDLType.eScalablePS || fd.PDLType == FontData.SupportedPDLType.eScalablePS1)
+                                if (fd.PDLType == FontData.SupportedPDLType.PS || fd.PDLType == FontData.SupportedPDLType.PSForm)
                                 {
                                     IsPSExist = true;
-                                    FontFilesDataObj.TTFSupportedConversion &= ~FontData.eTTFSupportedConversion.ePS;
+                                    FontFilesDataObj.TTFSupportedConversion &= ~FontData.eTTFSupportedConversion.PS;
                                 }
                                 // When the printer takes both languages and only one form has been
                                 // found, scanning goes on, so the file is marked present only when
                                 // both are there. If either language is unsupported, the first
                                 // match marks it present.
-                                if ((IsPCLExist == false || ((FontFilesDataObj.TTFSupportedConversion & FontData.eTTFSupportedConversion.ePS) != 0)) &&
-                                    oPrinterData.PSSupport && (IsPSExist == false || ((FontFilesDataObj.TTFSupportedConversion & FontData.eTTFSupportedConversion.ePCL) != 0)) &&
-                                    oPrinterData.PCLSupport && !(IsPSExist && IsPCLExist) && (fd.PDLType != FontData.SupportedPDLType.eGenericPDL))
+                                if ((IsPCLExist == false || ((FontFilesDataObj.TTFSupportedConversion & FontData.eTTFSupportedConversion.PS) != 0)) &&
+                                    oPrinterData.PSSupport && (IsPSExist == false || ((FontFilesDataObj.TTFSupportedConversion & FontData.eTTFSupportedConversion.PCL) != 0)) &&
+                                    oPrinterData.PCLSupport && !(IsPSExist && IsPCLExist) && (fd.PDLType != FontData.SupportedPDLType.TTF))
                                 {
                                     continue;
                                 }
@@ -340,16 +356,16 @@ loop
                     // subtype for the missing language is marked present so it is not offered.
                     if (oPrinterData.PSSupport == false)
                     {
-                        FontFilesDataObj.TTFSupportedConversion &= ~FontData.eTTFSupportedConversion.ePS;
-                        if (fontData.PDLSubType == FontData.SupportedPDLSubType.eNovellIncConvertedAdobeType1HostFont)
+                        FontFilesDataObj.TTFSupportedConversion &= ~FontData.eTTFSupportedConversion.PS;
+                        if (fontData.PDLSubType == FontData.SupportedPDLSubType.EXP_PS_File)
                         {
                             FontFilesDataObj.IsExist = true;
                         }
                     }
                     if (oPrinterData.PCLSupport == false)
                     {
-                        FontFilesDataObj.TTFSupportedConversion &= ~FontData.eTTFSupportedConversion.ePCL;
-                        if (fontData.PDLSubType == FontData.SupportedPDLSubType.eNovellIncConvertedTrueTypeFont)
+                        FontFilesDataObj.TTFSupportedConversion &= ~FontData.eTTFSupportedConversion.PCL;
+                        if (fontData.PDLSubType == FontData.SupportedPDLSubType.EXP_PCL_File)
                         {
                             FontFilesDataObj.IsExist = true;
                         }
@@ -387,16 +403,16 @@ loop
             ConverterUtil.PrintingFontType PrintingFontType= new ConverterUtil.PrintingFontType();
             StringBuilder pFontName = new StringBuilder(256);
             StringBuilder pPSFontName = new StringBuilder(256);
-            fontData.PDLType = FontData.SupportedPDLType.Unknown;
-            fontData.PDLSubType = FontData.SupportedPDLSubType.Unknown;
+            fontData.PDLType = FontData.SupportedPDLType.Unknown_PDL;
+            fontData.PDLSubType = FontData.SupportedPDLSubType.Unknown_PDL;
             // A nonzero result means the converter did not recognise a font. The file may still be
             // a print job, which is named by its last path segment.
             if (_converterUtil.GetFontTypeName(strFilePath, pFontName, pPSFontName, ref PrintingFontType) != 0)
             {
-                FontData.SupportedPDLSubType subType = FontData.SupportedPDLSubType.FontProgramInstructionsAdobeType2MM;
+                FontData.SupportedPDLSubType subType = FontData.SupportedPDLSubType.Unknown_PDL;
                 if (FontFile.IsPrintJobFile(strFilePath, ref subType))
                 {
-                    fontData.PDLType = FontData.SupportedPDLType.ePrintJobFile;
+                    fontData.PDLType = FontData.SupportedPDLType.EXP;
                     fontData.PDLSubType = subType;
                     string[] strTmp = strFilePath.Split('\\');
                     fontData.FontName = strTmp.Last();
@@ -425,15 +441,15 @@ loop
                 // type returns true with PDLType still Unknown.
                 if (PrintingFontType.Type == 0x04)
                 {
-                    fontData.PDLType = FontData.SupportedPDLType.ePCLMacro;
-                    fontData.TTFSupportedConversion = FontData.eTTFSupportedConversion.ePCL;
+                    fontData.PDLType = FontData.SupportedPDLType.PCLMacro;
+                    fontData.TTFSupportedConversion = FontData.eTTFSupportedConversion.PCL;
                 }
 
 
                 if (PrintingFontType.Type == 0x03)
                 {
-                    fontData.PDLType = FontData.SupportedPDLType.eScalablePS;
-                    fontData.TTFSupportedConversion = FontData.eTTFSupportedConversion.ePS;
+                    fontData.PDLType = FontData.SupportedPDLType.PS;
+                    fontData.TTFSupportedConversion = FontData.eTTFSupportedConversion.PS;
                     int fontSubtype = PrintingFontType.Subtype;
                     // The 0x8000 bit marks a binary PFB; stripping it lets 0x8001 map like 1.
                     if (fontSubtype >= 0x8000)
@@ -445,27 +461,27 @@ loop
                         case 0:
                         case 1:
                             {
-                                fontData.PDLSubType = FontData.SupportedPDLSubType.eAdobeType1Font;
+                                fontData.PDLSubType = FontData.SupportedPDLSubType.PS_Type1;
                                 bSupportOnPrinter = true;
                             }
                             break;
                         case 3:
                             {
-                                fontData.PDLSubType = FontData.SupportedPDLSubType.eNovellIncNativeAdobeType1HostFont;
+                                fontData.PDLSubType = FontData.SupportedPDLSubType.PS_Type3;
                                 bSupportOnPrinter = true;
                             }
                             break;
 
                         case 42:
                             {
-                                fontData.PDLSubType = FontData.SupportedPDLSubType.eAdobeType42Font;
+                                fontData.PDLSubType = FontData.SupportedPDLSubType.PS_Type42;
                                 bSupportOnPrinter = true;
                                 break;
                             }
 
                         default:
                             {
-                                fontData.PDLSubType = FontData.SupportedPDLSubType.eUnknown;
+                                fontData.PDLSubType = FontData.SupportedPDLSubType.PS_UnSupported;
                                 bSupportOnPrinter = false;
                             }
                             break;
@@ -474,34 +490,34 @@ loop
 
                 if (PrintingFontType.Type == 0x02)
                 {
-                    fontData.PDLType = FontData.SupportedPDLType.eTraditionalPCL;
-                    fontData.TTFSupportedConversion = FontData.eTTFSupportedConversion.ePCL;
+                    fontData.PDLType = FontData.SupportedPDLType.PCL;
+                    fontData.TTFSupportedConversion = FontData.eTTFSupportedConversion.PCL;
                     // An unknown subtype keeps eTraditionalPCL but is reported as unsupported.
                     switch (PrintingFontType.Subtype)
                     {
                         case 0:
                             {
-                                fontData.PDLSubType = FontData.SupportedPDLSubType.ePCLBitmapFont;
+                                fontData.PDLSubType = FontData.SupportedPDLSubType.PCL_Bitmap;
                                 break;
                             }
                         case 10:
                             {
-                                fontData.PDLSubType = FontData.SupportedPDLSubType.eOpenTypeTrueTypeBasedFont;
+                                fontData.PDLSubType = FontData.SupportedPDLSubType.PCL_Format10;
                                 break;
                             }
                         case 20:
                             {
-                                fontData.PDLSubType = FontData.SupportedPDLSubType.GX_GLYPHSHAPING_AAT;
+                                fontData.PDLSubType = FontData.SupportedPDLSubType.PCL_Format20;
                                 break;
                             }
                         case 15:
                             {
-                                fontData.PDLSubType = FontData.SupportedPDLSubType.ePCLTrueTypeFont;
+                                fontData.PDLSubType = FontData.SupportedPDLSubType.PCL_TrueType;
                                 break;
                             }
                         default:
                             {
-                                fontData.PDLSubType = FontData.SupportedPDLSubType.ePCLUnknown;
+                                fontData.PDLSubType = FontData.SupportedPDLSubType.PCL_UnSupported;
                                 bSupportOnPrinter = false;
                                 break;
                             }
@@ -510,12 +526,12 @@ loop
 
                 if (PrintingFontType.Type == 0x01)
                 {
-                    fontData.PDLType = FontData.SupportedPDLType.eGenericPDL;
-                    fontData.TTFSupportedConversion = FontData.eTTFSupportedConversion.ePCL | FontData.eTTFSupportedConversion.ePS;
+                    fontData.PDLType = FontData.SupportedPDLType.TTF;
+                    fontData.TTFSupportedConversion = FontData.eTTFSupportedConversion.PCL | FontData.eTTFSupportedConversion.PS;
                     // Vendor code 4 leaves only PCL conversion.
                     if (PrintingFontType.VendorCode == 4)
                     {
-                        fontData.TTFSupportedConversion &= ~FontData.eTTFSupportedConversion.ePS;
+                        fontData.TTFSupportedConversion &= ~FontData.eTTFSupportedConversion.PS;
                     }
                 }
                 return bSupportOnPrinter;
@@ -525,7 +541,7 @@ loop
         /// <summary>
         /// To prepare for font data based on the format of supported pdl.
         /// </summary>
-        public eFontErrorCode SendFontToPrinter(PrinterData pPrinterData, FontData pFontData, bool bExportToFile = false, string strExportFilePath = "", FontData.SupportedPDLType FontTypeFlag = FontData.SupportedPDLType.Unknown)
+        public eFontErrorCode SendFontToPrinter(PrinterData pPrinterData, FontData pFontData, bool bExportToFile = false, string strExportFilePath = "", FontData.SupportedPDLType FontTypeFlag = FontData.SupportedPDLType.Unknown_PDL)
         {
             bool bPCL, bDiscPCLMacro, bPCLList;
             int nPrintPort = 0;
@@ -693,7 +709,7 @@ loop
                 PrinterData pPrinterData,
                 FontData pFontData,
                 ref string strPCLFilePath, ref string strPrnFilePath,
-                FontData.SupportedPDLType FontTypeFlag = FontData.SupportedPDLType.Unknown)
+                FontData.SupportedPDLType FontTypeFlag = FontData.SupportedPDLType.Unknown_PDL)
         {
             bool APPEND_FLAG;
             string szTempFileName = "";
@@ -843,7 +859,7 @@ loop
                 // FontTypeFlag picks the target for a generic font: eScalablePS gives PFA,
                 // eTraditionalPCL gives PCL, and a target of eDual gives both. With none of these
                 // the code falls through to the extension check.
-                if (FontTypeFlag == FontData.SupportedPDLType.eScalablePS)
+                if (FontTypeFlag == FontData.SupportedPDLType.PS)
                 {
                     string tmpPubPrnFilePath = "";
 
@@ -879,7 +895,7 @@ loop
 
                     return (int)eFontErrorCode.eSuccess;
                 }
-                else if (FontTypeFlag == FontData.SupportedPDLType.eTraditionalPCL)
+                else if (FontTypeFlag == FontData.SupportedPDLType.PCL)
                 {
                     // The listed models try a direct-download job first; a -1 result falls back to
                     // normal TrueType-to-PCL conversion.
@@ -932,7 +948,7 @@ loop
 
                     return ret;
                 }
-                else if (pFontData.TargetPDLType == FontData.SupportedPDLType.eDual)
+                else if (pFontData.TargetPDLType == FontData.SupportedPDLType.PSANDPCL)
                 {
                     if (!bExportToFile)
                     {
@@ -1505,23 +1521,23 @@ loop
 
                     lstFDU.Add(objFontData);
 
-                    if (objFontData.PDLType == FontData.SupportedPDLType.eScalablePS1
-                        || objFontData.PDLType == FontData.SupportedPDLType.eScalablePS)
+                    if (objFontData.PDLType == FontData.SupportedPDLType.PSForm
+                        || objFontData.PDLType == FontData.SupportedPDLType.PS)
                     {
                         lstFDU.PSFontsCount++;
                     }
 
-                    if (objFontData.PDLType == FontData.SupportedPDLType.eTraditionalPCL)
+                    if (objFontData.PDLType == FontData.SupportedPDLType.PCL)
                     {
                         lstFDU.PCLFontsCount++;
                     }
 
-                    if (objFontData.PDLType == FontData.SupportedPDLType.ePCLMacro)
+                    if (objFontData.PDLType == FontData.SupportedPDLType.PCLMacro)
                     {
                         lstFDU.PCLMacroFontsCount++;
                     }
 
-                    if (objFontData.PersistenceType == FontData.SupportedPersistenceType.eDynamic)
+                    if (objFontData.PersistenceType == FontData.SupportedPersistenceType.INRAM)
                     {
                         String[] A = { pIPAddress, objFontData.PDLType.ToString(), ":Font Name: ", objFontData.FontName, " - Index: ", objFontData.Index.ToString() };
                         Logger.Log(String.Concat(A));

@@ -1,0 +1,14 @@
+namespace FMUController
+{
+    /// <summary>
+    /// The application's switches, read from XPntStrPrfl.ini.
+    /// </summary>
+    public interface IAppSettings
+    {
+        bool IsBarcodeEnabled { get; }
+        bool IsLogEnabled { get; }
+        bool IsTelemetryEnabled { get; }
+        bool IsProductionTelemetry { get; }
+        string TelemetryKey { get; }
+    }
+}

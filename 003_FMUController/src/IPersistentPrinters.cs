@@ -1,0 +1,15 @@
+using FMUDataModel;
+
+namespace FMUController
+{
+    /// <summary>
+    /// The user's saved printer list.
+    /// </summary>
+    public interface IPersistentPrinters
+    {
+        PrinterListData GetPersistentPrinterList();
+        bool AddPrinter(ref PrinterData pPrinter);
+        bool RemovePrinter(ref PrinterData printer);
+        void UpdateFontListData(string pIPAddress, FontListData pFontList);
+    }
+}
