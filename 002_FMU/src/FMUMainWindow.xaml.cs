@@ -13,7 +13,7 @@ using FMUController;
 using System.Threading;
 using System.ComponentModel;
 using Microsoft.Win32;
-using FMU.ViewModel.Statemanager;
+using static FMU.ViewModel.Statemanager;
 using System.Runtime.InteropServices;
 using System.Collections.ObjectModel;
 using System.Windows.Interop;
@@ -37,7 +37,7 @@ namespace FMU
 
         #region Member Variables
         private Thread _backgroundSendingThread;
-        public ObservableCollection<Printers> objPrinters = new ObservableCollection<Printers>();
+        public ObservableCollection<PrinterData> objPrinters = new ObservableCollection<PrinterData>();
         private FMU.ViewModel.FMUControllers _fmuController;
         #endregion
 
@@ -164,9 +164,10 @@ namespace FMU
 
         #region Utility functions
         /// <summary>
-        /// Runs on a worker thread and processes _fontsToSend in list order. Pending items are
-        /// deletions and Ready items are installs. Each result is written back to the item's
-        /// FontState and reported to telemetry with code "17" for removal and "16" for install.
+        /// Runs on a worker thread and processes _fontsToSend in list order. WAITING_TO_REMOVE
+        /// items are deletions and WAITING_TO_SEND items are installs. Each result is written back
+        /// to the item's FontState and reported to telemetry with code "17" for removal and "16"
+        /// for install.
         /// </summary>
         private void SendingFontsOnBackgroundThread()
         {
@@ -174,16 +175,16 @@ namespace FMU
             FMURoot _fmuRoot = printerDataManager._fmuRoot;
             // Font count before any change. It is the baseline for deciding when the printer's
             // list reflects all the installs.
-            int existingFontCount = _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, useCache: true).Count;
+            int existingFontCount = _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count;
             int installedFontCount = 0;
             int removedFonts = 0;
 
             foreach (ViewModel.Data.SendingItem sentFont in printerDataManager._fontsToSend)
             {
-                if (sentFont.FontState == EnumCollection.State.Pending)
+                if (sentFont.FontState == EnumCollection.State.WAITING_TO_REMOVE)
                 {
                     Logger.Log("Font Name: " + sentFont.FontName + " -Trying to Remove Index: " + sentFont.FontIndex, Logger.Severity.Info);
-                    sentFont.FontState = EnumCollection.State.Deleting;
+                    sentFont.FontState = EnumCollection.State.REMOVING;
 
                     // WaitFor_Sec always returns true, so the && only adds a two-second pause
                     // after a successful delete.
@@ -197,14 +198,14 @@ namespace FMU
                             for (int IndexValue = 0; IndexValue < 5; IndexValue++)
                             {
                                 WaitFor_Sec(5);
-                                if (_fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, useCache: true).Count != 0)
+                                if (_fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count != 0)
                                 {
                                     break;
                                 }
                             }
                         }
                         removedFonts++;
-                        sentFont.FontState = EnumCollection.State.Removed;
+                        sentFont.FontState = EnumCollection.State.REMOVED;
 
                         Telemetry.Instance.TrackInstallEvent(true, printerDataManager.GetSelectedPrinterItem()?.ModelName,
                             sentFont._fontItem.FontName, "17", sentFont._fontItem.PDLType.ToString());
@@ -216,7 +217,7 @@ namespace FMU
                             for (int IndexValue = 0; IndexValue < 5; IndexValue++)
                             {
                                 WaitFor_Sec(5);
-                                if (_fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, useCache: true).Count != 0)
+                                if (_fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count != 0)
                                 {
                                     break;
                                 }
@@ -225,29 +226,29 @@ namespace FMU
 
                         // A failed delete call is rechecked against the printer, because the font
                         // may have gone anyway. Only if it is still there is the item marked
-                        // Installerror.
+                        // REMOVE_FAILED.
                         if (_fmuRoot.IsFontRemoved(printerDataManager.GetSelectedPrinterItem().IPAddress, sentFont._fontItem))
                         {
-                            sentFont.FontState = EnumCollection.State.Removed;
+                            sentFont.FontState = EnumCollection.State.REMOVED;
                             Telemetry.Instance.TrackInstallEvent(true, printerDataManager.GetSelectedPrinterItem()?.ModelName,
                                 sentFont._fontItem.FontName, "17", sentFont._fontItem.PDLType.ToString());
                         }
                         else
                         {
-                            sentFont.FontState = EnumCollection.State.Installerror;
+                            sentFont.FontState = EnumCollection.State.REMOVE_FAILED;
                             Telemetry.Instance.TrackInstallEvent(false, printerDataManager.GetSelectedPrinterItem()?.ModelName,
                                 sentFont._fontItem.FontName, "17", sentFont._fontItem.PDLType.ToString());
                         }
                     }
                 }
-                else if (sentFont.FontState == EnumCollection.State.Ready)
+                else if (sentFont.FontState == EnumCollection.State.WAITING_TO_SEND)
                 {
-                    sentFont.FontState = EnumCollection.State.Sending;
-                    if (_fmuRoot.AddFont(printerDataManager.GetSelectedPrinterItem(), sentFont._fontItem) == FontUtility.eFontErrorCode.eSUCCESS && WaitFor_Sec(2))
+                    sentFont.FontState = EnumCollection.State.SENDING;
+                    if (_fmuRoot.AddFont(printerDataManager.GetSelectedPrinterItem(), sentFont._fontItem) == FontUtility.eFontErrorCode.eSuccess && WaitFor_Sec(2))
                     {
                         // For Match and batch
                         // Consider as 2 add 1 for OTF and another for MC
-                        if (sentFont._fontItem.TargetPDLType == FontData.SupportedPDLType.MatchAndBatch
+                        if (sentFont._fontItem.TargetPDLType == FontData.SupportedPDLType.PSANDPCL
                             && !printerDataManager.GetSelectedPrinterItem().isLowEndDevice())
                         {
                             installedFontCount += 2;
@@ -265,7 +266,7 @@ namespace FMU
                                 // For example, with 3 existing fonts and 2 installs counted, the
                                 // loop stops once the printer lists at least 5, or after two tries
                                 // three seconds apart.
-                                if (_fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, useCache: true).Count >= installedFontCount + existingFontCount)
+                                if (_fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count >= installedFontCount + existingFontCount)
                                 {
                                     break;
                                 }
@@ -275,23 +276,23 @@ namespace FMU
                         {
                             // Refreshes the cached list between installs and paces the printer
                             // with a one-second pause.
-                            _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, useCache: true);
+                            _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true);
                             WaitFor_Sec(1);
                         }
-                        sentFont.FontState = EnumCollection.State.Success;
+                        sentFont.FontState = EnumCollection.State.SENT;
                         Telemetry.Instance.TrackInstallEvent(true, printerDataManager.GetSelectedPrinterItem().ModelName, sentFont._fontItem.FontName, "16",
-                            (sentFont._fontItem.PDLType == FontData.SupportedPDLType.TrueType) ? sentFont._fontItem.TargetPDLType.ToString() : sentFont._fontItem.PDLType.ToString());
+                            (sentFont._fontItem.PDLType == FontData.SupportedPDLType.TTF) ? sentFont._fontItem.TargetPDLType.ToString() : sentFont._fontItem.PDLType.ToString());
 
                     }
                     else
                     {
                         if (printerDataManager._fontsToSend.Last().Equals(sentFont) && WaitFor_Sec(2))
                         {
-                            _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, useCache: true);
+                            _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true);
                         }
-                        sentFont.FontState = EnumCollection.State.Error;
+                        sentFont.FontState = EnumCollection.State.SEND_FAILED;
                         Telemetry.Instance.TrackInstallEvent(false, printerDataManager.GetSelectedPrinterItem().ModelName, sentFont._fontItem.FontName, "16",
-                            (sentFont._fontItem.PDLType == FontData.SupportedPDLType.TrueType) ? sentFont._fontItem.TargetPDLType.ToString() : sentFont._fontItem.PDLType.ToString());
+                            (sentFont._fontItem.PDLType == FontData.SupportedPDLType.TTF) ? sentFont._fontItem.TargetPDLType.ToString() : sentFont._fontItem.PDLType.ToString());
                     }
                 }
             }
@@ -301,9 +302,9 @@ namespace FMU
             if (installedFontCount > 0)
             {
                 FMUDataModel.FontData FmuNotificationfontData = new FMUDataModel.FontData();
-                FmuNotificationfontData.PDLType = FontData.SupportedPDLType.Header;
+                FmuNotificationfontData.PDLType = FontData.SupportedPDLType.EMPTY;
                 FmuNotificationfontData.FontName = string.Format(TextResources.TextResources.IDS_FMU_INSTALLING_FONTS, installedFontCount);
-                ViewModel.Data.SendingItem sendingItem = new ViewModel.Data.SendingItem(FmuNotificationfontData, EnumCollection.State.FmuNotification_Installing);
+                ViewModel.Data.SendingItem sendingItem = new ViewModel.Data.SendingItem(FmuNotificationfontData, EnumCollection.State.INSTALLING);
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
                     new Action(() =>
                     {
@@ -318,20 +319,20 @@ namespace FMU
                 {
                     WaitFor_Sec(6);
                     loopcount++;
-                    FontListData font_List = _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, useCache: true);
+                    FontListData font_List = _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true);
                     //adding existingFontCount to fontCountvalidation
                     if (font_List != null && font_List.Count >= installedFontCount + existingFontCount - removedFonts)
                     {
                         sucess = true;
                         // Last() is taken to be the header row queued above. It is added at
                         // background priority, so it may not be in the list yet when this runs.
-                        printerDataManager._fontsToSend.Last().FontState = EnumCollection.State.FmuNotification_Installed;
+                        printerDataManager._fontsToSend.Last().FontState = EnumCollection.State.INSTALLED;
                         break;
                     }
                 }
                 if (!sucess)
                 {
-                    printerDataManager._fontsToSend.Last().FontState = EnumCollection.State.FmuNotification_InstallError;
+                    printerDataManager._fontsToSend.Last().FontState = EnumCollection.State.INSTALLATION_FAILED;
                 }
             }
             // Restores the navigation buttons that SendButton_Click hid for the length of the run.
@@ -364,17 +365,17 @@ namespace FMU
             _fmuController.GetStateManager().GoToState(FMUState.SENDING_STATUS);
             List<FMU.ViewModel.Data.SendingItem> a_SortedListOfFont = new List<FMU.ViewModel.Data.SendingItem>();
 
-            // Permanent fonts become Pending (removed by the worker) and Temporary fonts become
-            // Ready (sent). Fonts of any other persistence type are skipped.
+            // Fonts the printer list marked to remove are removed by the worker and fonts ready to
+            // send are sent. Fonts of any other persistence type are skipped.
             foreach (FontData font in (List<FontData>)printerDataManager.GetSelectedPrinterItem().FontList)
             {
-                if (font.PersistenceType == FontData.SupportedPersistenceType.Permanent)
+                if (font.PersistenceType == FontData.SupportedPersistenceType.MarkedToRemove)
                 {
-                    a_SortedListOfFont.Add(new FMU.ViewModel.Data.SendingItem(font, EnumCollection.State.Pending));
+                    a_SortedListOfFont.Add(new FMU.ViewModel.Data.SendingItem(font, EnumCollection.State.WAITING_TO_REMOVE));
                 }
-                else if (font.PersistenceType == FontData.SupportedPersistenceType.Temporary)
+                else if (font.PersistenceType == FontData.SupportedPersistenceType.ReadyToSend)
                 {
-                    a_SortedListOfFont.Add(new FMU.ViewModel.Data.SendingItem(font, EnumCollection.State.Ready));
+                    a_SortedListOfFont.Add(new FMU.ViewModel.Data.SendingItem(font, EnumCollection.State.WAITING_TO_SEND));
                 }
             }
 
@@ -400,12 +401,10 @@ namespace FMU
         {
             if (!_fmuController.OkToShutDown())
             {
-                // Assumes a send has started; if it has not, _backgroundSendingThread is null
-                // here.
-                if (_backgroundSendingThread.IsAlive)
+                if (_backgroundSendingThread != null && _backgroundSendingThread.IsAlive)
                     _backgroundSendingThread.Abort();
 
-                if (_fmuController.GetPrinterDataManager()._backgroundInstallationThread.IsAlive)
+                if (_fmuController.GetPrinterDataManager().isBarcodeThreadAlive())
                     _fmuController.GetPrinterDataManager()._backgroundInstallationThread.Abort();
             }
 
@@ -465,7 +464,7 @@ namespace FMU
             {
                 // The Visibility is set only when the storyboard resource exists, so without it
                 // the button keeps its current state.
-                myStoryboard.Begin();
+                myStoryboard.Begin(this);
                 SendButton.Visibility = Visibility.Visible;
             }
         }
@@ -476,7 +475,7 @@ namespace FMU
             myStoryboard = this.Resources["SlideOutInstallButton"] as System.Windows.Media.Animation.Storyboard;
             if (myStoryboard != null)
             {
-                myStoryboard.Begin();
+                myStoryboard.Begin(this);
                 SendButton.Visibility = Visibility.Hidden;
             }
         }

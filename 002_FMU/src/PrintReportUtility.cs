@@ -276,7 +276,7 @@ namespace FMU
                 string pType = ReportDataConverter.Convert(rowItem.PersistenceType);
 
                 // An ID of -2 and PostScript fonts leave the ID cell blank.
-                string ID = (rowItem.FontID == -2 || rowItem.PDLType == FontData.SupportedPDLType.POSTSCRIPT) ? "" : rowItem.FontID.ToString();
+                string ID = (rowItem.FontID == -2 || rowItem.PDLType == FontData.SupportedPDLType.PS) ? "" : rowItem.FontID.ToString();
 
                 rowData = new string[5] { rowItem.FontName, reType, ID, pType, stType };
                 PrintHorizontalLine(e, linePointer, ref pOffset);

@@ -17,33 +17,32 @@ namespace FMU
                 case FontData.SupportedPDLType.PCL:
                     convertedString = TextResources.TextResources.IDS_PCL;
                     break;
-                case FontData.SupportedPDLType.POSTSCRIPT:
-                case FontData.SupportedPDLType.RES_POSTSCRIPT:
+                case FontData.SupportedPDLType.PS:
+                case FontData.SupportedPDLType.PSForm:
                     convertedString = TextResources.TextResources.IDS_FMU_POSTSCRIPT;
                     break;
-                case FontData.SupportedPDLType.RES_TRUETYPE:
-                case FontData.SupportedPDLType.TRUETYPE:
+                case FontData.SupportedPDLType.PSANDPCL:
+                case FontData.SupportedPDLType.TTF:
                     convertedString = TextResources.TextResources.IDS_TURETYPE_FONTS;
                     break;
-                case FontData.SupportedPDLType.PCL_MACRO:
+                case FontData.SupportedPDLType.PCLMacro:
                     convertedString = TextResources.TextResources.IDS_PCL_MACRO;
                     break;
-                case FontData.SupportedPDLType.EXPORTED:
+                case FontData.SupportedPDLType.EXP:
                     convertedString = TextResources.TextResources.IDS_EXPORTED;
                     break;
                 default:
                     // Unknown types get the unknown-disk text before any fallback is tried.
-                    if (pdlType == FontData.SupportedPDLType.UNKNOW_DISK_TYPE || pdlType == FontData.SupportedPDLType.UNKNOW)
+                    if (pdlType == FontData.SupportedPDLType.EMPTY || pdlType == FontData.SupportedPDLType.Unknown_PDL)
                     {
                         convertedString = TextResources.TextResources.IDS_FMU_UNKNOW_DISKTYPE;
                         break;
                     }
                     else
                     {
-                        // Calls itself with the original type in both arguments. A type with no
-                        // case of its own that is not UNKNOW or UNKNOW_DISK_TYPE comes back
-                        // through the default branch with the same arguments, so the recursion has
-                        // no base case there.
+                        // Calls itself with the original type in both arguments. Every PDL type
+                        // has a case above or is one of the two unknown types, so that call ends
+                        // there.
                         convertedString = Convert(pdlType, pdlType);
                     }
                     break;
@@ -60,16 +59,16 @@ namespace FMU
             string convertedString = "";
             switch (persistence)
             {
-                case FontData.SupportedPersistenceType.READY_FOR_DOWNLOADING:
+                case FontData.SupportedPersistenceType.Downloaded:
                     convertedString = TextResources.TextResources.IDS_DOWNLOADED;
                     break;
-                case FontData.SupportedPersistenceType.READY_FOR_REMOVAL:
+                case FontData.SupportedPersistenceType.Permanent:
                     convertedString = TextResources.TextResources.IDS_PERMANENT;
                     break;
-                case FontData.SupportedPersistenceType.MARKED_FOR_REMOVAL:
+                case FontData.SupportedPersistenceType.MarkedToRemove:
                     convertedString = TextResources.TextResources.IDS_MARKED_TO_REMOVE;
                     break;
-                case FontData.SupportedPersistenceType.DOWNLOADED:
+                case FontData.SupportedPersistenceType.ReadyToSend:
                     convertedString = TextResources.TextResources.IDS_READY_TO_SEND;
                     break;
                 default:
@@ -88,15 +87,15 @@ namespace FMU
             string convertedString = "";
             switch (storage)
             {
-                case FontData.SupportedStorageType.HARDDISK_TYPE:
+                case FontData.SupportedStorageType.HDD:
                     convertedString = TextResources.TextResources.IDS_FMU_HDD;
                     break;
-                case FontData.SupportedStorageType.FLASH_TYPE:
-                case FontData.SupportedStorageType.RAM_TYPE:
+                case FontData.SupportedStorageType.FLASH:
+                case FontData.SupportedStorageType.RAM:
                     convertedString = TextResources.TextResources.IDS_FMU_RAM;
                     break;
-                case FontData.SupportedStorageType.RAMDISK_TYPE:
-                case FontData.SupportedStorageType.ROM_TYPE:
+                case FontData.SupportedStorageType.VIRTUAL:
+                case FontData.SupportedStorageType.ROM:
                     convertedString = TextResources.TextResources.IDS_FMU_RAMDISK;
                     break;
                 default:

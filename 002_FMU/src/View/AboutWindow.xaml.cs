@@ -1,5 +1,4 @@
 using FMU.ViewModel;
-using FMU.ViewModel.Statemanager;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -34,7 +34,7 @@ namespace FMU.View
                     // for the PCL ID are hidden.
                     FontPCLID.Visibility = Visibility.Hidden;
                     break;
-                case FontData.SupportedPDLType.PSPCL:
+                case FontData.SupportedPDLType.PSANDPCL:
                     rbPSPCL.IsChecked = true;
                     break;
             }
@@ -84,7 +84,7 @@ namespace FMU.View
 
         public void PSandPCL_Click(Object sender, RoutedEventArgs e)
         {
-            _viewModel.TargetPDL = FontData.SupportedPDLType.PSPCL;
+            _viewModel.TargetPDL = FontData.SupportedPDLType.PSANDPCL;
             FontPCLID.Visibility = Visibility.Visible;
         }
 

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using FMU.ViewModel;
 using FMUDataModel;
-using FMU.ViewModel.Statemanager;
+using static FMU.ViewModel.Statemanager;
 
 namespace FMU.View
 {
@@ -43,9 +43,9 @@ namespace FMU.View
                 foreach (FontData font in PrinterDataManager._selectedPrinter.FontList)
                 {
 
-                    if (font.PersistenceType == FontData.SupportedPersistenceType.HOST)
+                    if (font.PersistenceType == FontData.SupportedPersistenceType.ReadyToSend)
                     {
-                        if (font.TargetPDLType == FontData.SupportedPDLType.PSPCL)
+                        if (font.TargetPDLType == FontData.SupportedPDLType.PSANDPCL)
                         {
                             _bPSANDPCL = _bPS = _bPCL = true;
                         }

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using FMU.ViewModel;
-using FMU.ViewModel.Statemanager;
 using FMUController;
 
 namespace FMU.View

@@ -47,7 +47,7 @@ namespace FMU.View
             if (this.AddFontsListBox.SelectedItems.Count == 1)
             {
                 FontFilesData item = this.AddFontsListBox.SelectedItem as FontFilesData;
-                if (item.Type == FontFilesData.eFileType.eDIRECTORY)
+                if (item.Type == FontFilesData.eFileType.FOLDER)
                 {
                     // An open search box is closed before entering a folder, so that the
                     // breadcrumb and navigation panel are visible again.
@@ -79,7 +79,7 @@ namespace FMU.View
             }
             catch (Exception ex)
             {
-                Logger.Log("FontBrowserUC: Error Occured in processing SearchTextBox input data-" + ex.Message, Logger.Severity.eERROR, true);
+                Logger.Log("FontBrowserUC: Error Occured in processing SearchTextBox input data-" + ex.Message, Logger.Severity.Error, true);
             }
         }
         #region UI_Events
@@ -94,7 +94,7 @@ namespace FMU.View
             FontFilesData FontFileSelectedItem = this.AddFontsListBox.SelectedItem as FontFilesData;
             // When the one selected item is a directory, OK opens it instead of confirming. The
             // selection handler only allows a directory when it is the sole selection.
-            if (FontFileSelectedItem.Type == FontFilesData.eFileType.eDIRECTORY)
+            if (FontFileSelectedItem.Type == FontFilesData.eFileType.FOLDER)
             {
                 _viewModel.OpenDirectory(FontFileSelectedItem.FileFullPath);
                 if (this.SearchTextBox.IsEnabled)
@@ -113,7 +113,7 @@ namespace FMU.View
                     item.EditFontButton = false;
                 }
                 // Directories are skipped here, so the list holds only font files.
-                if (item.Type == FontFilesData.eFileType.eFONT)
+                if (item.Type == FontFilesData.eFileType.FONT)
                 {
                     DirFontlist.Add(item);
                 }
@@ -160,7 +160,7 @@ namespace FMU.View
             }
             catch (Exception ex)
             {
-                Logger.Log("FontBrowserUC: Error Occured in Directory button creation-" + ex.Message, Logger.Severity.eERROR, true);
+                Logger.Log("FontBrowserUC: Error Occured in Directory button creation-" + ex.Message, Logger.Severity.Error, true);
             }
         }
 
@@ -196,7 +196,7 @@ namespace FMU.View
                 // a single directory can be opened.
                 foreach (FontFilesData item in AddFontsListBox.SelectedItems)
                 {
-                    if (item.Type == FontFilesData.eFileType.eDIRECTORY)
+                    if (item.Type == FontFilesData.eFileType.FOLDER)
                     {
                         OkButton.IsEnabled = false;
                         return;

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using FMU.ViewModel;
-using FMUDataModel.FontData;
-using FMUDataModel.Settings;
 
 namespace FMU.View
 {

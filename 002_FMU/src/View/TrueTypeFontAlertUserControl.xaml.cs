@@ -5,8 +5,7 @@ using System.Windows.Interop;
 using FMU.ViewModel;
 using FMUController;
 using FMUDataModel;
-using FMUDataModel.FontData;
-using FMUDataModel.Models;
+using static FMUDataModel.FontData;
 using FMUSnmpUtil;
 
 namespace FMU.View
@@ -46,7 +45,7 @@ namespace FMU.View
         public void PS_Click(object sender, RoutedEventArgs e)
         {
             // Wired to Checked, so it runs when the radio becomes selected, not on every click.
-            _viewModel.TargetPDL = SupportedPDLType.PS3;
+            _viewModel.TargetPDL = SupportedPDLType.PS;
             // The reminder text names the other language: choosing PS offers a reminder about PCL,
             // and the reverse below.
             cbRemindMe.Content = String.Format(TextResources.TextResources.IDS_REMIND_ME, "PCL");
@@ -57,7 +56,7 @@ namespace FMU.View
         /// </summary>
         public void PCL_Click(object sender, RoutedEventArgs e)
         {
-            _viewModel.TargetPDL = SupportedPDLType.PCL5;            
+            _viewModel.TargetPDL = SupportedPDLType.PCL;            
             cbRemindMe.Content = String.Format(TextResources.TextResources.IDS_REMIND_ME, "PS");
         }
         

@@ -5,8 +5,6 @@ using System.Windows.Interop;
 using FMU.ViewModel;
 using FMUController;
 using FMUDataModel;
-using FMUDataModel.FontData;
-using FMUDataModel.Models;
 using FMUSnmpUtil;
 
 namespace FMU.View

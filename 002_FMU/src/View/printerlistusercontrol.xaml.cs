@@ -119,22 +119,22 @@ namespace FMU.View
             (this.DiscoveredPrintersList.SelectedItem as PrinterData).IsPrinterSelected = true;
 
             // Save Fonts is enabled only when the list holds at least one TEMP font and no TEMP
-            // font is a pbitmap or macpbm bitmap. The break makes one TEMP bitmap win over earlier
-            // TEMP fonts, so [TEMP outline, TEMP pbitmap] gives false. An empty list also gives
-            // false.
+            // font is one the export cannot write (a print job or a PS form). The break makes one
+            // such TEMP font win over earlier TEMP fonts, so [TEMP outline, TEMP EXP] gives false. An
+            // empty list also gives false.
             bool flag = false;
             foreach (FontData item in (this.DiscoveredPrintersList.SelectedItem as PrinterData).FontList)
             {
-                if (item.PersistenceType == FontData.SupportedPersistenceType.TEMP)
+                if (item.PersistenceType == FontData.SupportedPersistenceType.ReadyToSend)
                 {
-                    if (item.PDLType == FontData.SupportedPDLType.BITMAP_pbitmap
-                        || item.PDLType == FontData.SupportedPDLType.BITMAP_macpbm)
+                    if (item.PDLType == FontData.SupportedPDLType.EXP
+                        || item.PDLType == FontData.SupportedPDLType.PSForm)
                     {
                         flag = false;
                         break;
                     }
                 }
-                if (item.PersistenceType == FontData.SupportedPersistenceType.TEMP)
+                if (item.PersistenceType == FontData.SupportedPersistenceType.ReadyToSend)
                     flag = true;
             }
             this.SaveFontsBtn.Opacity = flag ? 1.0 : 0.5;
@@ -145,7 +145,7 @@ namespace FMU.View
         {
             try
             {
-                FMUDataModel.Logger.Log("PrinterListUC: Add Printers Clicked, Printer Discovery about to start", FMUDataModel.Logger.Severity.Information, true);
+                FMUDataModel.Logger.Log("PrinterListUC: Add Printers Clicked, Printer Discovery about to start", FMUDataModel.Logger.Severity.Info, true);
                 _viewModel.OnAddPrinter_Click();
             }
             catch (Exception ex)
@@ -158,7 +158,7 @@ namespace FMU.View
         {
             try
             {
-                FMUDataModel.Logger.Log("PrinterListUC: Barcode Pro settings clicked", FMUDataModel.Logger.Severity.Information, true);
+                FMUDataModel.Logger.Log("PrinterListUC: Barcode Pro settings clicked", FMUDataModel.Logger.Severity.Info, true);
                 _viewModel.OnBarcodeUtility_Click();
             }
             catch (Exception ex)
@@ -172,7 +172,7 @@ namespace FMU.View
         {
             try
             {
-                FMUDataModel.Logger.Log("PrinterListUC: App settings clicked", FMUDataModel.Logger.Severity.Information, true);
+                FMUDataModel.Logger.Log("PrinterListUC: App settings clicked", FMUDataModel.Logger.Severity.Info, true);
                 _viewModel.OnAppSettings_Click();
             }
             catch (Exception ex)
@@ -186,10 +186,10 @@ namespace FMU.View
         {
             try
             {
-                FMUDataModel.Logger.Log("PrinterListUC: Add New Fonts Clicked", FMUDataModel.Logger.Severity.Information, true);
+                FMUDataModel.Logger.Log("PrinterListUC: Add New Fonts Clicked", FMUDataModel.Logger.Severity.Info, true);
                 // Goes to the PJL access alert instead of the add dialog when the background check
                 // found add or delete not allowed.
-                ViewModel.Statemanager.FMUState state = (this.DiscoveredPrintersList.SelectedItem as PrinterData).PJLFileAccessAlertRequired ? ViewModel.Statemanager.FMUState.PJLACCESSCONTROL_ALERT : ViewModel.Statemanager.FMUState.ADDFONTDIALOG;
+                ViewModel.Statemanager.FMUState state = (this.DiscoveredPrintersList.SelectedItem as PrinterData).PJLFileAccessAlertRequired ? ViewModel.Statemanager.FMUState.PJLACCESSCONTROL_ALERT : ViewModel.Statemanager.FMUState.ADD_FONTS;
                 _viewModelServices.GetStateManager().GoToState(state, null);
             }
             catch (Exception ex)
@@ -207,7 +207,7 @@ namespace FMU.View
         {
             try
             {
-                FMUDataModel.Logger.Log("PrinterListUC:Print Fonts List operation initiated", FMUDataModel.Logger.Severity.Information, true);
+                FMUDataModel.Logger.Log("PrinterListUC:Print Fonts List operation initiated", FMUDataModel.Logger.Severity.Info, true);
                 IPrintReport _reportUtil = new PrintReportUtility();
                 string _obrefenCopyRight = string.Format(TextResources.TextResources.IDS_OBREFEN_COPYRIGHT, 2008);
                 string _reportHeader = TextResources.TextResources.IDS_FMU_PRINTER_FONT_LIST;
@@ -253,7 +253,7 @@ namespace FMU.View
 
                 // While the PJL alert is required, only an OPER_PERM font may be changed. Any
                 // other type routes to the alert instead.
-                if ((this.DiscoveredPrintersList.SelectedItem as PrinterData).PJLFileAccessAlertRequired && fd.PersistenceType != FontData.SupportedPersistenceType.OPER_PERM)
+                if ((this.DiscoveredPrintersList.SelectedItem as PrinterData).PJLFileAccessAlertRequired && fd.PersistenceType != FontData.SupportedPersistenceType.MarkedToRemove)
                 {
                     _viewModelServices.GetStateManager().GoToState(ViewModel.Statemanager.FMUState.PJLACCESSCONTROL_ALERT, null);
                 }
@@ -263,13 +263,13 @@ namespace FMU.View
                     // returns to CURR_PERM. Only TEMP fonts leave the list at once.
                     switch (fd.PersistenceType)
                     {
-                        case FontData.SupportedPersistenceType.CURR_PERM:
-                            _viewModel.FontList.ElementAt(_index).FontPersistenceType = FontData.SupportedPersistenceType.OPER_PERM;
+                        case FontData.SupportedPersistenceType.Permanent:
+                            _viewModel.FontList.ElementAt(_index).FontPersistenceType = FontData.SupportedPersistenceType.MarkedToRemove;
                             break;
-                        case FontData.SupportedPersistenceType.OPER_PERM:
-                            _viewModel.FontList.ElementAt(_index).FontPersistenceType = FontData.SupportedPersistenceType.CURR_PERM;
+                        case FontData.SupportedPersistenceType.MarkedToRemove:
+                            _viewModel.FontList.ElementAt(_index).FontPersistenceType = FontData.SupportedPersistenceType.Permanent;
                             break;
-                        case FontData.SupportedPersistenceType.TEMP:
+                        case FontData.SupportedPersistenceType.ReadyToSend:
                             // The view model list and the model list are removed at the same
                             // index, so both must stay in the same order.
                             _viewModel.FontList.RemoveAt(_index);                           //removing from UI thru viewmodel
@@ -280,8 +280,8 @@ namespace FMU.View
                     }
                     // Reads the type just set on the selected font. The TEMP case returns earlier,
                     // so in practice true is passed only when the font is now OPER_PERM.
-                    if ((this.FontListBox.SelectedItem as FontData).PersistenceType == FontData.SupportedPersistenceType.OPER_PERM ||
-                        (this.FontListBox.SelectedItem as FontData).PersistenceType == FontData.SupportedPersistenceType.TEMP)
+                    if ((this.FontListBox.SelectedItem as FontData).PersistenceType == FontData.SupportedPersistenceType.MarkedToRemove ||
+                        (this.FontListBox.SelectedItem as FontData).PersistenceType == FontData.SupportedPersistenceType.ReadyToSend)
                     {
                         _printerDataManager.NotifyFontListUpdated(true);
                     }
@@ -425,7 +425,7 @@ namespace FMU.View
                             }
                             FMUDataModel.Logger.Log(string.Format("PrinterListUserControl _backgroundPJLFileAccessControlThread => IPAddress = {0}  PJLFileAccessAlertRequired = {1}",
                                 oPrinterData.IPAddress, _printerDataManager.GetSelectedPrinterItem().PJLFileAccessAlertRequired),
-                                FMUDataModel.Logger.Severity.Information, true);
+                                FMUDataModel.Logger.Severity.Info, true);
                         }
                     });
                     _backgroundPJLFileAccessControlThread.Start();
@@ -434,7 +434,7 @@ namespace FMU.View
                 // controls, so it is posted back through the Dispatcher.
                 _backgroundFontsScrollThread = new Thread(() =>
                 {
-                    FontListScroll();
+                    Dispatcher.BeginInvoke(new Action(FontListScroll));
 
                     if (bUpdateUI)
                     {

@@ -1,5 +1,4 @@
 using FMU.ViewModel;
-using FMU.ViewModel.Controls;
 using FMU.ViewModel.Data;
 using FMUDataModel;
 using FMUSnmpUtil;

@@ -125,7 +125,7 @@ namespace FMU.ViewModel
                     // subnet is ignored unless a gateway is also given.
                     if (Gateway_IP_State != null && Subnet_State != null)
                     {
-                        AddPrintersVM addPrintersVM = new AddPrintersVM(_viewModelServices, Gateway_IP_State, Subnet_State);
+                        AddPrintersVM addPrintersVM = new AddPrintersVM(_viewModelServices, Subnet_State, Gateway_IP_State);
                         AddPrintersUserControl addPrintersUserControl = new AddPrintersUserControl(_viewModelServices, addPrintersVM);
                         addPrintersUserControl.DataContext = addPrintersVM;
 
@@ -133,8 +133,8 @@ namespace FMU.ViewModel
                     }
                     else if(Gateway_IP_State != null  && Subnet_State == null)
                     {
-                        // With only a gateway, a fixed address goes in the first argument and the
-                        // gateway in the second, the reverse of the branch above.
+                        // With only a gateway, the all-ones mask limits the search to the gateway
+                        // address itself.
                         AddPrintersVM addPrintersVM = new AddPrintersVM(_viewModelServices, "255.255.255.255", Gateway_IP_State);
                         AddPrintersUserControl addPrintersUserControl = new AddPrintersUserControl(_viewModelServices, addPrintersVM);
                         addPrintersUserControl.DataContext = addPrintersVM;
@@ -306,7 +306,7 @@ namespace FMU.ViewModel
             }
             catch (Exception ex)
             {
-                Logger.Log("ContentManager: Error Occured in new state " + state.ToString() + "-" + ex.Message, Logger.Severity.ERROR);
+                Logger.Log("ContentManager: Error Occured in new state " + state.ToString() + "-" + ex.Message, Logger.Severity.Error);
             }
         }
 

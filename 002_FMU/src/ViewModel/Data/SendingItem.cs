@@ -1,7 +1,7 @@
 using FMUDataModel;
 using System;
 using System.ComponentModel;
-using FMUDataModel.EnumCollection;
+using static FMUDataModel.EnumCollection;
 
 namespace FMU.ViewModel.Data
 {

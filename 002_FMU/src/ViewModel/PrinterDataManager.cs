@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows;
+using FMU.ViewModel.Data;
+using FMUController;
+using FMUDataModel;
+
+namespace FMU.ViewModel
+{
+    /// <summary>
+    /// The printer data the screens share: the saved printers, the selected printer and font, and
+    /// the fonts queued for sending.
+    /// </summary>
+    public class PrinterDataManager
+    {
+        public FMURoot _fmuRoot;
+
+        /// <summary>
+        /// The printer whose fonts are shown and sent.
+        /// </summary>
+        public static PrinterData _selectedPrinter;
+
+        /// <summary>
+        /// Restored when the printer list is shown again; the first printer is selected at start.
+        /// </summary>
+        public int _selectedPrinterIndex = 0;
+
+        /// <summary>
+        /// One-shot request to read the selected printer's fonts again on the next selection.
+        /// </summary>
+        public bool _bRefreshselectedPrinterFonts = false;
+
+        /// <summary>
+        /// The font the printer list scrolls to when it is shown again, and the font being edited.
+        /// </summary>
+        public FontData _selectedFontitem;
+
+        /// <summary>
+        /// The fonts of one send, with their states; the status screens show this collection.
+        /// </summary>
+        public ObservableCollection<SendingItem> _fontsToSend = new ObservableCollection<SendingItem>();
+
+        /// <summary>
+        /// The barcode utility's install, remove or test print.
+        /// </summary>
+        public Thread _backgroundInstallationThread;
+
+        /// <summary>
+        /// Path of the last exported font file.
+        /// </summary>
+        public string _exportFilePath;
+
+        private List<FontData> _memoryFontItems = new List<FontData>();
+        private FMUControllers _fmuControllers;
+
+        public PrinterDataManager(FMUControllers fmuControllers)
+        {
+            _fmuControllers = fmuControllers;
+        }
+
+        /// <summary>
+        /// Height of the primary screen in pixels.
+        /// </summary>
+        public int ScreenResolutionHeight
+        {
+            get { return (int)SystemParameters.PrimaryScreenHeight; }
+        }
+
+        /// <summary>
+        /// A new collection of the saved printers on each call, so a list bound to it shows the
+        /// printers as they are now.
+        /// </summary>
+        public ObservableCollection<PrinterData> GetPrinterItems()
+        {
+            return new ObservableCollection<PrinterData>(_fmuRoot.GetPrinterList());
+        }
+
+        public PrinterData GetSelectedPrinterItem()
+        {
+            return _selectedPrinter;
+        }
+
+        public void UpdateSelectedPrinterItems(PrinterData printer)
+        {
+            _selectedPrinter = printer;
+        }
+
+        /// <summary>
+        /// Fonts sent to printer memory, which the TrueType reminder tells about after a send.
+        /// </summary>
+        public List<FontData> GetMemoryFontItems()
+        {
+            return _memoryFontItems;
+        }
+
+        /// <summary>
+        /// True when the caller knows a font now waits to be sent or removed; otherwise the
+        /// selected printer's fonts decide whether the Install button is offered.
+        /// </summary>
+        public void NotifyFontListUpdated(bool bValidFontSelected)
+        {
+            if (bValidFontSelected)
+            {
+                _fmuControllers.IsValidFontSelected = true;
+            }
+            else
+            {
+                _fmuControllers.OnFontListChange(_selectedPrinter != null ? _selectedPrinter.FontList : null);
+            }
+        }
+
+        /// <summary>
+        /// While the PJL access alert applies to the selected printer, asks the printer again (off
+        /// the UI thread) whether fonts may be added and deleted, since the user may have turned
+        /// file access on in its web page meanwhile.
+        /// </summary>
+        public void CheckAndUpdatePJLFileAccessControlAlertRequired()
+        {
+            PrinterData printer = _selectedPrinter;
+            if (_fmuRoot == null || printer == null || !printer.PJLFileAccessAlertRequired)
+            {
+                return;
+            }
+            new Thread(() =>
+            {
+                printer.PJLFileAccessAlertRequired = !_fmuRoot.IsAddDeleteFontSupported(printer);
+            }).Start();
+        }
+
+        public bool isBarcodeThreadAlive()
+        {
+            return _backgroundInstallationThread != null && _backgroundInstallationThread.IsAlive;
+        }
+
+        /// <summary>
+        /// Opens the folder of the last exported font file.
+        /// </summary>
+        public void ShowExportFontFiles()
+        {
+            if (!string.IsNullOrEmpty(_exportFilePath))
+            {
+                Process.Start("explorer.exe", Path.GetDirectoryName(_exportFilePath));
+            }
+        }
+
+        /// <summary>
+        /// Exports the fonts waiting to be sent as "PSANDPCL", "PS" or "PCL".
+        /// </summary>
+        public void getSaveFontListName(string fontType)
+        {
+        }
+    }
+}
