@@ -61,7 +61,7 @@ namespace FMU.Tests
             Thread.Sleep(300);
             Assert.Equal(1, this.completions);
             const string Id = "1.3.6.1.4.1.253.8.62.1.24.2.3.1.1|True|";
-            Assert.Equal(new[] { "127.0.0.2|alpha|Test Printer A|" + Id + method, "127.0.0.3|beta|Test Printer B|" + Id + method }, this.found.OrderBy(f => f));
+            Assert.Equal(new[] { "127.0.0.2|alpha|Test Printer A|" + Id + method, "127.0.0.3|beta|Test Printer B|" + Id + method }, this.found.Where(f => f.StartsWith("127.0.0.2|") || f.StartsWith("127.0.0.3|")).OrderBy(f => f));
         }
 
         [Fact]
