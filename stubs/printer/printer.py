@@ -331,6 +331,7 @@ def main():
     args.disk = os.path.abspath(args.disk or os.path.join(args.spool, 'disk'))
     for volume in ['0'] + (['1'] if 'flash' in args.storage else []):  # 0: the disk, 1: flash
         os.makedirs(os.path.join(args.disk, volume), exist_ok=True)
+    Job.counter = len([f for f in os.listdir(args.spool) if f.startswith('job-')])
     agent = Agent(args)
     unicast = bound(socket.SOCK_DGRAM, args.address, 161)
     broadcast = bound(socket.SOCK_DGRAM, args.broadcast, 161, shared=True)
