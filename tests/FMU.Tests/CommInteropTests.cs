@@ -55,13 +55,15 @@ namespace FMU.Tests
             }
         }
 
-        private void AssertBothFoundOnce(PrintingDeviceClr.DiscoveryTypesClr method)
+        /// <summary>Both stand-ins reported once each (by any method when method is empty), then one completion.</summary>
+        private void AssertBothFoundOnce(string method)
         {
             Assert.True(this.complete.Wait(10000));
             Thread.Sleep(300);
             Assert.Equal(1, this.completions);
             const string Id = "1.3.6.1.4.1.253.8.62.1.24.2.3.1.1|True|";
-            Assert.Equal(new[] { "127.0.0.2|alpha|Test Printer A|" + Id + method, "127.0.0.3|beta|Test Printer B|" + Id + method }, this.found.Where(f => f.StartsWith("127.0.0.2|") || f.StartsWith("127.0.0.3|")).OrderBy(f => f));
+            Assert.Equal(new[] { "127.0.0.2|alpha|Test Printer A|" + Id + method, "127.0.0.3|beta|Test Printer B|" + Id + method }, this.found.Where(f => f.StartsWith("127.0.0.2|") || f.StartsWith("127.0.0.3|"))
+                .Select(f => method.Length > 0 ? f : f.Substring(0, f.LastIndexOf('|') + 1)).OrderBy(f => f));
         }
 
         [Fact]
@@ -69,15 +71,24 @@ namespace FMU.Tests
         {
             DeviceDiscoveryClr discovery = NewDiscovery();
             discovery.StartDiscovery();
-            AssertBothFoundOnce(PrintingDeviceClr.DiscoveryTypesClr.DT_SNMPBroadcast);
+            AssertBothFoundOnce(PrintingDeviceClr.DiscoveryTypesClr.DT_SNMPBroadcast.ToString());
             discovery.Dispose();
+        }
+
+        [Fact]
+        public void BroadcastWithTheAutomaticExtendedSearchReportsEachPrinterOnceAndCompletesOnce()
+        {
+            DeviceDiscoveryClr discovery = NewDiscovery();
+            discovery.StartDiscovery();
+            discovery.ExtendSearchAutomaticallyClr();
+            AssertBothFoundOnce(string.Empty);
         }
 
         [Fact]
         public void SubnetSweepFindsBothPrinters()
         {
             NewDiscovery().ExtendSearchToNetworkClr("255.255.255.0", "127.0.0.1");
-            AssertBothFoundOnce(PrintingDeviceClr.DiscoveryTypesClr.DT_SNMPSweep);
+            AssertBothFoundOnce(PrintingDeviceClr.DiscoveryTypesClr.DT_SNMPSweep.ToString());
         }
 
         [Fact]
