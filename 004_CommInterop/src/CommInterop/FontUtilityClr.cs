@@ -58,6 +58,8 @@ namespace CommInterop
 				commands.Append(DirList(folder));
 			}
 			List<string> answers = Pjl(ipAddress, commands.ToString(), Folders.Length);
+			// A printer whose PJL file access is off answers FILEERROR: its fonts can't be listed.
+			list.SetFontsNotApplicable(answers.Exists(a => a.IndexOf("FILEERROR", StringComparison.OrdinalIgnoreCase) >= 0));
 			for (int i = 0; i < answers.Count; i++)
 			{
 				foreach (string name in FileNames(answers[i]))
