@@ -209,6 +209,195 @@ namespace FMU.TextResources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The fonts waiting to be sent are written to an export file (.exp), which can be sent to printers later. Choose the printer language they are written in..
+        /// </summary>
+        public static string IDS_EXPORT_DESCRIPTION {
+            get {
+                return ResourceManager.GetString("IDS_EXPORT_DESCRIPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to TrueType fonts are converted to the chosen language. With PS and PCL, each TrueType font keeps the language chosen for it when it was added..
+        /// </summary>
+        public static string IDS_EXPORT_TRUETYPE_FONTS {
+            get {
+                return ResourceManager.GetString("IDS_EXPORT_TRUETYPE_FONTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Font export files (*.exp)|*.exp.
+        /// </summary>
+        public static string IDS_EXPORT_FILE_FILTER {
+            get {
+                return ResourceManager.GetString("IDS_EXPORT_FILE_FILTER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Intelligent Barcode Utility.
+        /// </summary>
+        public static string IDS_BARCODE_TITLE {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The barcode utility is installed on {0}..
+        /// </summary>
+        public static string IDS_BARCODE_INSTALLED {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_INSTALLED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The barcode utility is not installed on {0}..
+        /// </summary>
+        public static string IDS_BARCODE_NOT_INSTALLED {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_NOT_INSTALLED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The barcode utility is not enabled in this program's settings..
+        /// </summary>
+        public static string IDS_BARCODE_DISABLED {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_DISABLED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Please wait while the printer is updated..
+        /// </summary>
+        public static string IDS_BARCODE_WORKING {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_WORKING", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Install.
+        /// </summary>
+        public static string IDS_BARCODE_INSTALL {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_INSTALL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Remove.
+        /// </summary>
+        public static string IDS_BARCODE_REMOVE {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_REMOVE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Test Print.
+        /// </summary>
+        public static string IDS_BARCODE_TEST_PRINT {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_TEST_PRINT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The barcode utility was installed on {0}..
+        /// </summary>
+        public static string IDS_BARCODE_INSTALL_SUCCEEDED {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_INSTALL_SUCCEEDED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The barcode utility could not be installed on {0}..
+        /// </summary>
+        public static string IDS_BARCODE_INSTALL_FAILED {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_INSTALL_FAILED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The barcode utility was removed from {0}..
+        /// </summary>
+        public static string IDS_BARCODE_REMOVE_SUCCEEDED {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_REMOVE_SUCCEEDED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The barcode utility could not be removed from {0}..
+        /// </summary>
+        public static string IDS_BARCODE_REMOVE_FAILED {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_REMOVE_FAILED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The test page was sent to {0}..
+        /// </summary>
+        public static string IDS_BARCODE_TEST_PRINT_SUCCEEDED {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_TEST_PRINT_SUCCEEDED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The test page could not be printed on {0}..
+        /// </summary>
+        public static string IDS_BARCODE_TEST_PRINT_FAILED {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_TEST_PRINT_FAILED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The barcode utility is already installed on {0}. Install it again?.
+        /// </summary>
+        public static string IDS_BARCODE_OVERWRITE {
+            get {
+                return ResourceManager.GetString("IDS_BARCODE_OVERWRITE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Settings.
+        /// </summary>
+        public static string IDS_APP_SETTINGS_TITLE {
+            get {
+                return ResourceManager.GetString("IDS_APP_SETTINGS_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Send anonymous usage data to help improve this program.
+        /// </summary>
+        public static string IDS_APP_SETTINGS_TELEMETRY {
+            get {
+                return ResourceManager.GetString("IDS_APP_SETTINGS_TELEMETRY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The settings could not be saved..
+        /// </summary>
+        public static string IDS_APP_SETTINGS_SAVE_FAILED {
+            get {
+                return ResourceManager.GetString("IDS_APP_SETTINGS_SAVE_FAILED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Unknown.
         /// </summary>
         public static string IDS_FMU_UNKNOW_DISKTYPE {

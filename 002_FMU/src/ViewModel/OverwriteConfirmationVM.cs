@@ -1,7 +1,10 @@
+using FMUDataModel;
+
 namespace FMU.ViewModel
 {
     /// <summary>
-    /// View model of the screen that asks before something on the printer is overwritten.
+    /// View model of the screen that asks before something on the printer is overwritten. The case
+    /// comes from the printer data manager's _overwriteConfirmation, set by the screen that asks.
     /// </summary>
     public class OverwriteConfirmationVM : IViewModel
     {
@@ -12,12 +15,43 @@ namespace FMU.ViewModel
             _viewModelServices = viewModelServices;
         }
 
+        /// <summary>
+        /// The question of the case being confirmed.
+        /// </summary>
+        public string Description
+        {
+            get
+            {
+                PrinterDataManager printerDataManager = _viewModelServices.GetPrinterDataManager();
+                switch (printerDataManager._overwriteConfirmation)
+                {
+                    case EnumCollection.OverwriteConfirmation.BARCODE_UTILITY:
+                        return string.Format(TextResources.TextResources.IDS_BARCODE_OVERWRITE, printerDataManager.GetSelectedPrinterItem().IPAddress);
+                }
+                return string.Empty;
+            }
+        }
+
         public void OnOK()
         {
+            switch (_viewModelServices.GetPrinterDataManager()._overwriteConfirmation)
+            {
+                case EnumCollection.OverwriteConfirmation.BARCODE_UTILITY:
+                    // The barcode screen comes back and installs the utility again.
+                    IntelligentBarcodeUtilityVM.ReinstallOnOpen = true;
+                    _viewModelServices.GetStateManager().GoToState(Statemanager.FMUState.BARCODE_UTILITY);
+                    break;
+            }
         }
 
         public void OnCancel()
         {
+            switch (_viewModelServices.GetPrinterDataManager()._overwriteConfirmation)
+            {
+                case EnumCollection.OverwriteConfirmation.BARCODE_UTILITY:
+                    _viewModelServices.GetStateManager().GoToState(Statemanager.FMUState.BARCODE_UTILITY);
+                    break;
+            }
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Windows;
 using FMU.ViewModel.Data;
 using FMUController;
 using FMUDataModel;
+using Microsoft.Win32;
 
 namespace FMU.ViewModel
 {
@@ -44,9 +45,15 @@ namespace FMU.ViewModel
         public ObservableCollection<SendingItem> _fontsToSend = new ObservableCollection<SendingItem>();
 
         /// <summary>
-        /// The barcode utility's install, remove or test print.
+        /// The barcode utility's install, remove or test print, or an export to file; the window's
+        /// Back and Close wait for it.
         /// </summary>
         public Thread _backgroundInstallationThread;
+
+        /// <summary>
+        /// The case the overwrite confirmation asks about; set just before that screen is shown.
+        /// </summary>
+        public EnumCollection.OverwriteConfirmation _overwriteConfirmation;
 
         /// <summary>
         /// Path of the last exported font file.
@@ -147,10 +154,67 @@ namespace FMU.ViewModel
         }
 
         /// <summary>
-        /// Exports the fonts waiting to be sent as "PSANDPCL", "PS" or "PCL".
+        /// Asks where to save the fonts waiting to be sent, then writes them there off the UI thread
+        /// while the export status screen shows each font's state. "PS" or "PCL" writes TrueType
+        /// fonts in that language; "PSANDPCL" (or no choice) keeps each font's own target.
         /// </summary>
         public void getSaveFontListName(string fontType)
         {
+            SaveFileDialog saveFileDialog = new SaveFileDialog();
+            saveFileDialog.Filter = TextResources.TextResources.IDS_EXPORT_FILE_FILTER;
+            saveFileDialog.DefaultExt = ".exp";
+            if (saveFileDialog.ShowDialog() != true)
+            {
+                return;
+            }
+
+            // The controller keeps an export path only when it contains ".exp", and appends each
+            // font to the file, so a file the user chose to replace is removed first.
+            string exportFilePath = saveFileDialog.FileName;
+            if (Path.GetExtension(exportFilePath) != ".exp")
+            {
+                exportFilePath = Path.ChangeExtension(exportFilePath, ".exp");
+            }
+            if (File.Exists(exportFilePath))
+            {
+                File.Delete(exportFilePath);
+            }
+            _exportFilePath = exportFilePath;
+
+            PrinterData printer = _selectedPrinter;
+            _fontsToSend.Clear();
+            foreach (FontData font in printer.FontList)
+            {
+                if (font.PersistenceType == FontData.SupportedPersistenceType.ReadyToSend)
+                {
+                    _fontsToSend.Add(new SendingItem(font, EnumCollection.State.WAITING_TO_EXPORT));
+                }
+            }
+            _fmuControllers.GetStateManager().GoToState(Statemanager.FMUState.EXPORT_SENDING_STATUS);
+
+            // The worker changes only the items' states; the collection itself stays on the UI
+            // thread. The window's Back waits for this thread.
+            List<SendingItem> exportItems = new List<SendingItem>(_fontsToSend);
+            _backgroundInstallationThread = new Thread(() =>
+            {
+                foreach (SendingItem exportItem in exportItems)
+                {
+                    exportItem.FontState = EnumCollection.State.EXPORTING;
+                    FontData.SupportedPDLType typeFlag = fontType == "PS" ? FontData.SupportedPDLType.PS
+                        : fontType == "PCL" ? FontData.SupportedPDLType.PCL : exportItem._fontItem.TargetPDLType;
+                    bool exported = false;
+                    try
+                    {
+                        exported = _fmuRoot.ExportFontListToFile(printer, exportItem._fontItem, exportFilePath, typeFlag) == FontUtility.eFontErrorCode.eSuccess;
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Logger.Log(ex);
+                    }
+                    exportItem.FontState = exported ? EnumCollection.State.EXPORT_FONT_COMPLETED : EnumCollection.State.EXPORT_FONT_FAILED;
+                }
+            });
+            _backgroundInstallationThread.Start();
         }
     }
 }
