@@ -408,6 +408,12 @@ namespace FMU
                     _fmuController.GetPrinterDataManager()._backgroundInstallationThread.Abort();
             }
 
+            // A search left running on the add-printers screen would keep its sweep thread, and
+            // so the program, alive until every host was asked.
+            if (_fmuController.GetStateManager().GetCurrentState() == FMUState.ADD_PRINTERS)
+            {
+                _fmuController.GetPrinterDataManager()._fmuRoot.StopDeviceDiscovery();
+            }
            
             Application.Current.Shutdown();
         }

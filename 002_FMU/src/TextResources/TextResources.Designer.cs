@@ -101,6 +101,114 @@ namespace FMU.TextResources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Add printers.
+        /// </summary>
+        public static string IDS_ADD_PRINTERS_TITLE {
+            get {
+                return ResourceManager.GetString("IDS_ADD_PRINTERS_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Searching for printers on the network....
+        /// </summary>
+        public static string IDS_SEARCHING_PRINTERS {
+            get {
+                return ResourceManager.GetString("IDS_SEARCHING_PRINTERS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No printers were found. Enter a printer's IP address, or use the advanced search..
+        /// </summary>
+        public static string IDS_NO_PRINTERS_FOUND {
+            get {
+                return ResourceManager.GetString("IDS_NO_PRINTERS_FOUND", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Already in the list.
+        /// </summary>
+        public static string IDS_PRINTER_ALREADY_ADDED {
+            get {
+                return ResourceManager.GetString("IDS_PRINTER_ALREADY_ADDED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Printer IP address:.
+        /// </summary>
+        public static string IDS_PRINTER_IP_ADDRESS {
+            get {
+                return ResourceManager.GetString("IDS_PRINTER_IP_ADDRESS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add.
+        /// </summary>
+        public static string IDS_ADD_PRINTER_BY_IP {
+            get {
+                return ResourceManager.GetString("IDS_ADD_PRINTER_BY_IP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No printer of a supported model answered at {0}..
+        /// </summary>
+        public static string IDS_PRINTER_NOT_FOUND {
+            get {
+                return ResourceManager.GetString("IDS_PRINTER_NOT_FOUND", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Advanced search.
+        /// </summary>
+        public static string IDS_ADVANCED_SEARCH {
+            get {
+                return ResourceManager.GetString("IDS_ADVANCED_SEARCH", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Subnet mask:.
+        /// </summary>
+        public static string IDS_SUBNET_MASK {
+            get {
+                return ResourceManager.GetString("IDS_SUBNET_MASK", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Gateway:.
+        /// </summary>
+        public static string IDS_GATEWAY {
+            get {
+                return ResourceManager.GetString("IDS_GATEWAY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The subnet mask must be an IPv4 address: four numbers from 0 to 255, separated by dots..
+        /// </summary>
+        public static string IDS_INVALID_SUBNET_MASK {
+            get {
+                return ResourceManager.GetString("IDS_INVALID_SUBNET_MASK", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The gateway must be an IPv4 address: four numbers from 0 to 255, separated by dots..
+        /// </summary>
+        public static string IDS_INVALID_GATEWAY {
+            get {
+                return ResourceManager.GetString("IDS_INVALID_GATEWAY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Copyright {0} Obrefen. All rights reserved..
         /// </summary>
         public static string IDS_OBREFEN_COPYRIGHT {

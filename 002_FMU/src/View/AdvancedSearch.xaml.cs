@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using FMU.ViewModel;
 
@@ -14,6 +15,19 @@ namespace FMU.View
         {
             _viewModel = viewModel as AdvancedSearchVM;
             InitializeComponent();
+        }
+
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            _viewModel.OnCancel();
+        }
+
+        /// <summary>
+        /// The entries reach the view model through their bindings.
+        /// </summary>
+        private void OK_Click(object sender, RoutedEventArgs e)
+        {
+            _viewModel.OnOK();
         }
 
         public bool IsExpandedView()
