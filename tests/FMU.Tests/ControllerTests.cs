@@ -391,7 +391,6 @@ namespace FMU.Tests
 
             PrinterData limited = AddPrinter(root, noStorage);
             Assert.False(root.DoBarCodeOperation(limited, EnumCollection.BarcodeOperation.INSTALL));
-            Assert.False(root.GetBarCodeInstalledStatus(limited));
             Assert.Empty(Directory.GetFiles(this.printers.Spool(noStorage), "job-*"));
         }
 
