@@ -12,7 +12,7 @@ namespace FMU.Tests
     /// <summary>
     /// The rules the controller's jobs rest on: the error codes of a font send, the font list
     /// cache, which files of a folder are offered for a printer, and the model rules that set a
-    /// found printer's languages and storage.
+    /// found printer's languages, storage and RAM download.
     /// </summary>
     [Collection(ControllerCollection.Collection)]
     public class ControllerRuleTests
@@ -133,17 +133,17 @@ namespace FMU.Tests
         }
 
         [Theory]
-        [InlineData("127.0.0.40", "Obrefen VersaLink C400", "1.3.6.1.4.1.253.8.62.1.34.4.1.1.1", "", "PS False PCL True HDD False")]
-        [InlineData("127.0.0.41", "Obrefen VersaLink B400", "1.3.6.1.4.1.253.8.62.1.34.1.1.1.1", "flash", "PS True PCL True HDD True")]
-        [InlineData("127.0.0.42", "Obrefen Phaser 6510", "1.3.6.1.4.1.253.8.62.1.19.4.40.1.1", "disk", "PS False PCL True HDD True")]
-        [InlineData("127.0.0.43", "Test Printer", "1.3.6.1.4.1.253.8.62.1.24.2.3.1.1", "ramdisk", "PS False PCL False HDD False")]
-        public void FoundPrintersLanguagesAndDiskFollowTheirStorageAndModel(string address, string product, string sysObjId, string storage, string expected)
+        [InlineData("127.0.0.40", "Obrefen VersaLink C400", "1.3.6.1.4.1.253.8.62.1.34.4.1.1.1", "", "PS False PCL True HDD False LowEnd False")]
+        [InlineData("127.0.0.41", "Obrefen VersaLink B400", "1.3.6.1.4.1.253.8.62.1.34.1.1.1.1", "flash", "PS True PCL True HDD True LowEnd False")]
+        [InlineData("127.0.0.42", "Obrefen Phaser 6510", "1.3.6.1.4.1.253.8.62.1.19.4.40.1.1", "disk", "PS False PCL True HDD True LowEnd False")]
+        [InlineData("127.0.0.43", "Obrefen Phaser 6600N", "1.3.6.1.4.1.253.8.62.1.19.4.37.1.1", "ramdisk", "PS False PCL False HDD False LowEnd True")]
+        public void FoundPrintersLanguagesDiskAndRamDownloadFollowTheirStorageAndModel(string address, string product, string sysObjId, string storage, string expected)
         {
             this.printers.Start(address, "--product", product, "--sysobjid", sysObjId, "--storage", storage);
             PrinterData printer = AddPrinter(NewRoot(), address);
             this.printers.Stop(address);
 
-            Assert.Equal(expected, "PS " + printer.PSSupport + " PCL " + printer.PCLSupport + " HDD " + printer.HDDSupport);
+            Assert.Equal(expected, "PS " + printer.PSSupport + " PCL " + printer.PCLSupport + " HDD " + printer.HDDSupport + " LowEnd " + printer.isLowEndDevice());
         }
     }
 }
