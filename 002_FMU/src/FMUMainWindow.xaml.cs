@@ -280,6 +280,12 @@ namespace FMU
                             WaitFor_Sec(1);
                         }
                         sentFont.FontState = EnumCollection.State.SENT;
+                        // A font sent with a reminder becomes a memory font, which Back offers to
+                        // send in the other language.
+                        if (printerDataManager._remindFontItems.Remove(sentFont._fontItem))
+                        {
+                            printerDataManager.GetMemoryFontItems().Add(sentFont._fontItem);
+                        }
                         Telemetry.Instance.TrackInstallEvent(true, printerDataManager.GetSelectedPrinterItem().ModelName, sentFont._fontItem.FontName, "16",
                             (sentFont._fontItem.PDLType == FontData.SupportedPDLType.TTF) ? sentFont._fontItem.TargetPDLType.ToString() : sentFont._fontItem.PDLType.ToString());
 

@@ -587,6 +587,69 @@ namespace FMU.TextResources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to This printer takes the chosen TrueType fonts in one printer language at a time. Choose the language to send them as..
+        /// </summary>
+        public static string IDS_TTF_ALERT_DESCRIPTION {
+            get {
+                return ResourceManager.GetString("IDS_TTF_ALERT_DESCRIPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to You asked to be reminded to send these TrueType fonts in the other printer language as well: {0}. Add them to the fonts to install?.
+        /// </summary>
+        public static string IDS_TTF_REMINDER {
+            get {
+                return ResourceManager.GetString("IDS_TTF_REMINDER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to On the printer.
+        /// </summary>
+        public static string IDS_FONT_ON_PRINTER {
+            get {
+                return ResourceManager.GetString("IDS_FONT_ON_PRINTER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fonts to add.
+        /// </summary>
+        public static string IDS_ADD_FONTS_SELECTION_TITLE {
+            get {
+                return ResourceManager.GetString("IDS_ADD_FONTS_SELECTION_TITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Edit.
+        /// </summary>
+        public static string IDS_FMU_EDIT {
+            get {
+                return ResourceManager.GetString("IDS_FMU_EDIT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PCL font ID:.
+        /// </summary>
+        public static string IDS_PCL_FONT_ID {
+            get {
+                return ResourceManager.GetString("IDS_PCL_FONT_ID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The PCL font ID {0} is already used by a font on {1}. Keep it?.
+        /// </summary>
+        public static string IDS_PCL_FONT_ID_OVERWRITE {
+            get {
+                return ResourceManager.GetString("IDS_PCL_FONT_ID_OVERWRITE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Fonts cannot be added or removed.
         /// </summary>
         public static string IDS_PJL_FILE_ACCESS_TITLE {

@@ -1,5 +1,8 @@
+using System;
+using System.Windows;
 using System.Windows.Controls;
 using FMU.ViewModel;
+using FMUDataModel;
 
 namespace FMU.View
 {
@@ -14,6 +17,24 @@ namespace FMU.View
         {
             _viewModel = viewModel as AddFontsSelectionVM;
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Each font's edit button carries the font as its data context.
+        /// </summary>
+        public void EditFont_Click(Object sender, RoutedEventArgs e)
+        {
+            _viewModel.OnEditFont((sender as Button).DataContext as FontData);
+        }
+
+        public void Cancel_Click(Object sender, RoutedEventArgs e)
+        {
+            _viewModel.OnCancel();
+        }
+
+        public void OK_Click(Object sender, RoutedEventArgs e)
+        {
+            _viewModel.OnOK();
         }
 
         public bool IsExpandedView()

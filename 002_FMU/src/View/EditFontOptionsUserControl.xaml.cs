@@ -64,6 +64,9 @@ namespace FMU.View
                 rbPSPCL.IsEnabled = rbPCL.IsEnabled = false;
                 FontPCLID.Visibility = Visibility.Hidden;
             }
+            // Only the pair of buttons that serves the font edited is shown.
+            pOkButton.Visibility = pCancelButton.Visibility = _viewModel.IsPrinterFont ? Visibility.Visible : Visibility.Collapsed;
+            OkButton.Visibility = CancelButton.Visibility = _viewModel.IsPrinterFont ? Visibility.Collapsed : Visibility.Visible;
         }
 
         #region UI_Events

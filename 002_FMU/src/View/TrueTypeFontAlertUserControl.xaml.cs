@@ -20,6 +20,9 @@ namespace FMU.View
            // handler below throws NullReferenceException.
            this._viewModel = viewModel as TrueTypeFontAlertVM;
            this.InitializeComponent();
+           // The view model's language starts checked, which also names the other language in the
+           // reminder box.
+           (_viewModel.TargetPDL == SupportedPDLType.PCL ? rbPCL : rbPS).IsChecked = true;
         }
 
 

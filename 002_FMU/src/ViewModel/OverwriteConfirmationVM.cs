@@ -27,6 +27,8 @@ namespace FMU.ViewModel
                 {
                     case EnumCollection.OverwriteConfirmation.BARCODE_UTILITY:
                         return string.Format(TextResources.TextResources.IDS_BARCODE_OVERWRITE, printerDataManager.GetSelectedPrinterItem().IPAddress);
+                    case EnumCollection.OverwriteConfirmation.PCL_FONT_ID:
+                        return string.Format(TextResources.TextResources.IDS_PCL_FONT_ID_OVERWRITE, printerDataManager._fontOptionsToConfirm.FontID, printerDataManager.GetSelectedPrinterItem().IPAddress);
                 }
                 return string.Empty;
             }
@@ -41,6 +43,10 @@ namespace FMU.ViewModel
                     IntelligentBarcodeUtilityVM.ReinstallOnOpen = true;
                     _viewModelServices.GetStateManager().GoToState(Statemanager.FMUState.BARCODE_UTILITY);
                     break;
+                case EnumCollection.OverwriteConfirmation.PCL_FONT_ID:
+                    // The font keeps the ID and the screen it was edited from comes back.
+                    _viewModelServices.GetPrinterDataManager()._fontOptionsToConfirm.KeepOptions();
+                    break;
             }
         }
 
@@ -50,6 +56,10 @@ namespace FMU.ViewModel
             {
                 case EnumCollection.OverwriteConfirmation.BARCODE_UTILITY:
                     _viewModelServices.GetStateManager().GoToState(Statemanager.FMUState.BARCODE_UTILITY);
+                    break;
+                case EnumCollection.OverwriteConfirmation.PCL_FONT_ID:
+                    // Back to the font options, to choose another ID.
+                    _viewModelServices.GetStateManager().GoToState(Statemanager.FMUState.EDIT_FONT_OPTIONS);
                     break;
             }
         }

@@ -60,6 +60,34 @@ namespace FMU.ViewModel
         /// </summary>
         public string _exportFilePath;
 
+        /// <summary>
+        /// The fonts chosen in the font browser, with the options they are sent with, until they
+        /// join the selected printer's font list.
+        /// </summary>
+        public List<FontData> _fontsToAdd = new List<FontData>();
+
+        /// <summary>
+        /// False when the chosen fonts are taken as they are (low-end devices): they offer no edit.
+        /// </summary>
+        public bool _bEditFontsToAdd = true;
+
+        /// <summary>
+        /// The chosen font whose options are being edited; null while the edit serves a font of
+        /// the printer list (_selectedFontitem).
+        /// </summary>
+        public FontData _editFontToAdd;
+
+        /// <summary>
+        /// The font options waiting for the overwrite confirmation (PCL_FONT_ID case).
+        /// </summary>
+        public EditFontOptionsVM _fontOptionsToConfirm;
+
+        /// <summary>
+        /// TrueType fonts the user asked to be reminded to send in the other language as well; each
+        /// becomes a memory font once it has been sent.
+        /// </summary>
+        public List<FontData> _remindFontItems = new List<FontData>();
+
         private List<FontData> _memoryFontItems = new List<FontData>();
         private FMUControllers _fmuControllers;
 
@@ -96,7 +124,8 @@ namespace FMU.ViewModel
         }
 
         /// <summary>
-        /// Fonts sent to printer memory, which the TrueType reminder tells about after a send.
+        /// The fonts of the last send that the user asked to be reminded about (_remindFontItems);
+        /// while it holds any, the window's Back button opens the TrueType reminder.
         /// </summary>
         public List<FontData> GetMemoryFontItems()
         {

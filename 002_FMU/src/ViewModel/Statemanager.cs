@@ -258,7 +258,7 @@ namespace FMU.ViewModel
                     viewModelMapping = new Tuple<IViewModel, IView>(pjlfileacessalertVM, pjlfileacessalertuserControl);
                     break;
 
-                // Unlisted states, such as INFO, ERROR and ADD_FONTS, show this message and return
+                // Unlisted states, such as INFO and ERROR, show this message and return
                 // a null mapping.
                 default:
                     System.Windows.MessageBox.Show("State " + state.ToString() + " is not yet supported.", "Unimplemented Code");
