@@ -222,9 +222,9 @@ class Job:
 
     def dirlist(self, text, path, allowed):
         if not allowed:
-            return 'FILEERROR=1\r\n'  # file system access is off
+            return 'FILEERROR=32000\r\n'  # file system access is off: general error
         if not path or not os.path.isdir(path):
-            return 'FILEERROR=3\r\n'  # no such folder
+            return 'FILEERROR=32003\r\n'  # no such folder: file not found
         entries = ['. TYPE=DIR', '.. TYPE=DIR']
         for entry in sorted(os.listdir(path)):
             full = os.path.join(path, entry)

@@ -99,7 +99,8 @@ namespace FMU.Tests
             discovery.StartDiscovery();
             discovery.StopDiscovery();
             Assert.True(this.complete.Wait(10000));
-            Assert.True(watch.ElapsedMilliseconds < 1000, watch.ElapsedMilliseconds + " ms");
+            // Before the broadcast's answers would have timed out.
+            Assert.True(watch.ElapsedMilliseconds < FMUSnmpUtil.SnmpClient.Timeout, watch.ElapsedMilliseconds + " ms");
 
             this.complete.Reset();
             watch.Restart();

@@ -428,11 +428,9 @@ namespace FMU.Tests
             const string open = "127.0.0.32";
             this.printers.Start(open);
             FMURoot root = NewRoot();
-            PrinterData printer = AddPrinter(root, open);
-            root.AddFont(printer, Font(root, "TestType1.pfa", FontData.SupportedPDLType.PS));
-            Fonts(root, open, 1);
 
-            Assert.True(root.IsAddDeleteFontSupported(printer));
+            // A printer that holds no fonts has no font folders yet, and still takes them.
+            Assert.True(root.IsAddDeleteFontSupported(AddPrinter(root, open)));
             Assert.False(root.IsAddDeleteFontSupported(AddPrinter(root, locked)));
         }
 

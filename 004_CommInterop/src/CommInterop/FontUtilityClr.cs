@@ -16,6 +16,7 @@ namespace CommInterop
 		private const int PjlPort = 9100;
 		private const int Timeout = 5000;
 		private const string UEL = "\x1B%-12345X";
+		private const string FileNotFound = "FILEERROR=32003";
 		private static readonly string[] Folders = { "0:\\pcl\\fonts", "0:\\pcl\\macros", "0:\\fonts" };
 		private static readonly FontDataClr.SupportedPDLType[] FolderPDLs =
 		{
@@ -58,8 +59,10 @@ namespace CommInterop
 				commands.Append(DirList(folder));
 			}
 			List<string> answers = Pjl(ipAddress, commands.ToString(), Folders.Length);
-			// A printer whose PJL file access is off answers FILEERROR: its fonts can't be listed.
-			list.SetFontsNotApplicable(answers.Exists(a => a.IndexOf("FILEERROR", StringComparison.OrdinalIgnoreCase) >= 0));
+			// A printer whose PJL file access is off answers FILEERROR other than file not found
+			// (a folder not made yet): its fonts can't be listed.
+			list.SetFontsNotApplicable(answers.Exists(a => a.IndexOf("FILEERROR", StringComparison.OrdinalIgnoreCase) >= 0
+				&& a.IndexOf(FileNotFound, StringComparison.OrdinalIgnoreCase) < 0));
 			for (int i = 0; i < answers.Count; i++)
 			{
 				foreach (string name in FileNames(answers[i]))
