@@ -140,7 +140,7 @@ namespace FMU.ViewModel
             {
                 return ShowPrinter(printer);
             }
-            ShowMessage(string.Format(TextResources.TextResources.IDS_PRINTER_NOT_FOUND, ipAddress));
+            (_viewModelServices as FMUControllers).ShowMessage(string.Format(TextResources.TextResources.IDS_PRINTER_NOT_FOUND, ipAddress));
             return null;
         }
 
@@ -212,16 +212,6 @@ namespace FMU.ViewModel
                 DiscoveryProgressVisibility = Visibility.Collapsed;
                 DiscoveryStatus = _discoveredPrinters.Count == 0 ? TextResources.TextResources.IDS_NO_PRINTERS_FOUND : null;
             }));
-        }
-
-        /// <summary>
-        /// Shown in the main window's message popup.
-        /// </summary>
-        private void ShowMessage(string message)
-        {
-            FMUControllers fmuControllers = _viewModelServices as FMUControllers;
-            fmuControllers.InfoMsg = message;
-            fmuControllers.IsMessagePopupOpen = true;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -52,11 +52,11 @@ namespace FMU.ViewModel
         {
             if (!IsIPv4Address(SubnetMask))
             {
-                ShowMessage(TextResources.TextResources.IDS_INVALID_SUBNET_MASK);
+                (_viewModelServices as FMUControllers).ShowMessage(TextResources.TextResources.IDS_INVALID_SUBNET_MASK);
             }
             else if (!IsIPv4Address(Gateway))
             {
-                ShowMessage(TextResources.TextResources.IDS_INVALID_GATEWAY);
+                (_viewModelServices as FMUControllers).ShowMessage(TextResources.TextResources.IDS_INVALID_GATEWAY);
             }
             else
             {
@@ -81,16 +81,6 @@ namespace FMU.ViewModel
             IPAddress address;
             text = (text ?? string.Empty).Trim();
             return text.Split('.').Length == 4 && IPAddress.TryParse(text, out address) && address.AddressFamily == AddressFamily.InterNetwork;
-        }
-
-        /// <summary>
-        /// Shown in the main window's message popup.
-        /// </summary>
-        private void ShowMessage(string message)
-        {
-            FMUControllers fmuControllers = _viewModelServices as FMUControllers;
-            fmuControllers.InfoMsg = message;
-            fmuControllers.IsMessagePopupOpen = true;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

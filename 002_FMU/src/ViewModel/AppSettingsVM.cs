@@ -51,9 +51,7 @@ namespace FMU.ViewModel
         {
             if (!_configParser.WriteValue(TELEMETRY_SECTION, TELEMETRY_KEY, _isTelemetryEnabled ? "1" : "0"))
             {
-                FMUControllers fmuControllers = _viewModelServices as FMUControllers;
-                fmuControllers.InfoMsg = TextResources.TextResources.IDS_APP_SETTINGS_SAVE_FAILED;
-                fmuControllers.IsMessagePopupOpen = true;
+                (_viewModelServices as FMUControllers).ShowMessage(TextResources.TextResources.IDS_APP_SETTINGS_SAVE_FAILED);
             }
             _viewModelServices.GetStateManager().GoToState(_returnState);
         }

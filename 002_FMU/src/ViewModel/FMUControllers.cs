@@ -123,6 +123,15 @@ namespace FMU.ViewModel
             }
         }
 
+        /// <summary>
+        /// Shows the message in the main window's message popup.
+        /// </summary>
+        public void ShowMessage(string message)
+        {
+            InfoMsg = message;
+            IsMessagePopupOpen = true;
+        }
+
         public Visibility BackButtonVisibility
         {
             get { return _backButtonVisibility; }

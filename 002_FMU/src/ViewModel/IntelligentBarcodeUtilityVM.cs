@@ -159,9 +159,7 @@ namespace FMU.ViewModel
                 {
                     _isInstalled = installed;
                     SetBusy(false);
-                    FMUControllers fmuControllers = _viewModelServices as FMUControllers;
-                    fmuControllers.InfoMsg = string.Format(GetResultMessage(operation, success), printer.IPAddress);
-                    fmuControllers.IsMessagePopupOpen = true;
+                    (_viewModelServices as FMUControllers).ShowMessage(string.Format(GetResultMessage(operation, success), printer.IPAddress));
                 }));
             });
             _printerDataManager._backgroundInstallationThread.Start();
