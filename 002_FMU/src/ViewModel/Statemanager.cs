@@ -122,7 +122,8 @@ namespace FMU.ViewModel
                     break;
                 case FMUState.ADD_PRINTERS:
                     // Three constructor forms: gateway and subnet, gateway only, or neither. The
-                    // subnet is ignored unless a gateway is also given.
+                    // subnet is ignored unless a gateway is also given. AddPrintersVM takes the
+                    // subnet mask before the gateway, as FMURoot.DiscoverDevice(subnet, gateway) does.
                     if (Gateway_IP_State != null && Subnet_State != null)
                     {
                         AddPrintersVM addPrintersVM = new AddPrintersVM(_viewModelServices, Subnet_State, Gateway_IP_State);
@@ -133,8 +134,7 @@ namespace FMU.ViewModel
                     }
                     else if(Gateway_IP_State != null  && Subnet_State == null)
                     {
-                        // With only a gateway, the all-ones mask limits the search to the gateway
-                        // address itself.
+                        // With only a gateway, the all-ones mask stands in for the subnet.
                         AddPrintersVM addPrintersVM = new AddPrintersVM(_viewModelServices, "255.255.255.255", Gateway_IP_State);
                         AddPrintersUserControl addPrintersUserControl = new AddPrintersUserControl(_viewModelServices, addPrintersVM);
                         addPrintersUserControl.DataContext = addPrintersVM;
