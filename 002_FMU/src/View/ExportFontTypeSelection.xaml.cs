@@ -38,7 +38,7 @@ namespace FMU.View
         void SetRadioButtonStatus()
         {
             {
-                // Only fonts with HOST persistence count. A PSPCL font sets all three flags,
+                // Only ReadyToSend fonts count. A PSANDPCL font sets all three flags,
                 // because it can be exported as PS, PCL or both.
                 foreach (FontData font in PrinterDataManager._selectedPrinter.FontList)
                 {
@@ -63,8 +63,8 @@ namespace FMU.View
                     
                 }
 
-                // Radio buttons enabled here match the font types found. When no host fonts are
-                // present, none of these branches apply and the buttons keep their XAML defaults.
+                // Radio buttons enabled here match the font types found. When no ReadyToSend fonts
+                // are present, none of these branches apply and the buttons keep their XAML defaults.
                 if (_bPSANDPCL && _bPS && _bPCL)
                 {
                     PSANDPCL.IsEnabled = PS.IsEnabled = PCL.IsEnabled = true;

@@ -118,10 +118,10 @@ namespace FMU.View
             }
             (this.DiscoveredPrintersList.SelectedItem as PrinterData).IsPrinterSelected = true;
 
-            // Save Fonts is enabled only when the list holds at least one TEMP font and no TEMP
-            // font is one the export cannot write (a print job or a PS form). The break makes one
-            // such TEMP font win over earlier TEMP fonts, so [TEMP outline, TEMP EXP] gives false. An
-            // empty list also gives false.
+            // Save Fonts is enabled only when the list holds at least one ReadyToSend font and no
+            // ReadyToSend font is one the export cannot write (a print job or a PS form). The break
+            // makes one such font win over earlier ReadyToSend fonts, so [outline, EXP] gives
+            // false. An empty list also gives false.
             bool flag = false;
             foreach (FontData item in (this.DiscoveredPrintersList.SelectedItem as PrinterData).FontList)
             {
@@ -251,7 +251,7 @@ namespace FMU.View
                 int _index = FontListBox.SelectedIndex;
                 FontData fd = _viewModel.FontList.ElementAt(_index);
 
-                // While the PJL alert is required, only an OPER_PERM font may be changed. Any
+                // While the PJL alert is required, only a MarkedToRemove font may be changed. Any
                 // other type routes to the alert instead.
                 if ((this.DiscoveredPrintersList.SelectedItem as PrinterData).PJLFileAccessAlertRequired && fd.PersistenceType != FontData.SupportedPersistenceType.MarkedToRemove)
                 {
@@ -259,8 +259,9 @@ namespace FMU.View
                 }
                 else
                 {
-                    // Removal toggles permanent fonts: CURR_PERM becomes OPER_PERM and OPER_PERM
-                    // returns to CURR_PERM. Only TEMP fonts leave the list at once.
+                    // Removal toggles permanent fonts: Permanent becomes MarkedToRemove and
+                    // MarkedToRemove returns to Permanent. Only ReadyToSend fonts leave the list
+                    // at once.
                     switch (fd.PersistenceType)
                     {
                         case FontData.SupportedPersistenceType.Permanent:
@@ -278,8 +279,9 @@ namespace FMU.View
                             updateButtonStatus();
                             return;
                     }
-                    // Reads the type just set on the selected font. The TEMP case returns earlier,
-                    // so in practice true is passed only when the font is now OPER_PERM.
+                    // Reads the type just set on the selected font. The ReadyToSend case returns
+                    // earlier, so in practice true is passed only when the font is now
+                    // MarkedToRemove.
                     if ((this.FontListBox.SelectedItem as FontData).PersistenceType == FontData.SupportedPersistenceType.MarkedToRemove ||
                         (this.FontListBox.SelectedItem as FontData).PersistenceType == FontData.SupportedPersistenceType.ReadyToSend)
                     {
