@@ -342,7 +342,7 @@ namespace FMUController
             // The cached font list for this printer is dropped first so the next read asks the
             // printer again.
             FontUtility.Cache.RemoveFontList(oPrinter.IPAddress);
-            //Check font name belongs to  PS3-PCL then Send PCL then PS
+            //Check font is a TrueType font going to both PCL and PS, then Send PCL then PS
             if (oFont.TargetPDLType == FontData.SupportedPDLType.PSANDPCL && oFont.PDLType == FontData.SupportedPDLType.TTF)
             {
                 //Send with option PCL

@@ -438,7 +438,7 @@ loop
                     return false;
                 }
                 // Type codes: 4 is a macro, 3 is PostScript, 2 is PCL, 1 is generic. Any other
-                // type returns true with PDLType still Unknown.
+                // type returns true with PDLType still Unknown_PDL.
                 if (PrintingFontType.Type == 0x04)
                 {
                     fontData.PDLType = FontData.SupportedPDLType.PCLMacro;
@@ -492,7 +492,7 @@ loop
                 {
                     fontData.PDLType = FontData.SupportedPDLType.PCL;
                     fontData.TTFSupportedConversion = FontData.eTTFSupportedConversion.PCL;
-                    // An unknown subtype keeps eTraditionalPCL but is reported as unsupported.
+                    // An unknown subtype keeps PCL but is reported as unsupported.
                     switch (PrintingFontType.Subtype)
                     {
                         case 0:
@@ -856,8 +856,8 @@ loop
             }
             else if (FontType.Type == 0x01)    // OpenType font with TrueType data to be embedded into a PostScript Level 2-compatible print job.
             {
-                // FontTypeFlag picks the target for a generic font: eScalablePS gives PFA,
-                // eTraditionalPCL gives PCL, and a target of eDual gives both. With none of these
+                // FontTypeFlag picks the target for a generic font: PS gives PFA, PCL gives PCL,
+                // and a target of PSANDPCL gives both. With none of these
                 // the code falls through to the extension check.
                 if (FontTypeFlag == FontData.SupportedPDLType.PS)
                 {
