@@ -7,14 +7,16 @@ One process per printer, on its own (loopback) address:
   hrDeviceDescr (the product), hrStorageType (RAM, and fixed disk, flash, RAM disk as asked) and
   prtInterpreterLangFamily / prtInterpreterDescription (PCL 3, PostScript 6, XPS as langOther 1).
 - TCP 9100: PJL jobs. FSDIRLIST, FSDELETE, FSMKDIR and FSDOWNLOAD (binary, SIZE bytes) work on a
-  small file system kept in the --disk folder (volume 0: is DISK/0, 1: is DISK/1 with flash); a PostScript disk
-  download ("(name)download_font", lines up to "_FontDownload_EOF_") is stored as 0:\\fonts\\name.
+  small file system kept in SPOOL/disk (volume 0: is disk/0, 1: is disk/1 with flash); a
+  PostScript disk download ("(name)download_font", lines up to "_FontDownload_EOF_") is stored as
+  0:\\fonts\\name.
   With --file-access off the FS commands fail: FSDIRLIST answers FILEERROR, the others do nothing.
-  Everything else a job holds (PCL, PostScript, ...) is appended to DIR/job-NNNN.prn in --spool.
+  Everything else a job holds (PCL, PostScript, ...) is appended to SPOOL/job-NNNN.prn.
 - TCP 515: LPR (RFC 1179) receive-job; the data files are handled like a 9100 job.
 
 Start: python3 printer.py --address 127.0.0.2 --spool /tmp/p2 [--name N] [--product P]
   [--sysobjid OID] [--languages PS,PCL,XPS] [--storage disk,flash,ramdisk] [--file-access on|off]
+  [--broadcast ADDRESS]
 It prints "ready" once it listens. Needs root for ports 161 and 515. Python 3 standard library only.
 """
 import argparse
@@ -100,9 +102,9 @@ class Agent:
         mib = {
             (1, 3, 6, 1, 2, 1, 1, 1, 0): s(args.product),
             (1, 3, 6, 1, 2, 1, 1, 2, 0): (0x06, enc_oid(parse_oid(args.sysobjid))),
-            (1, 3, 6, 1, 2, 1, 1, 4, 0): s(args.contact),
+            (1, 3, 6, 1, 2, 1, 1, 4, 0): s(''),
             (1, 3, 6, 1, 2, 1, 1, 5, 0): s(args.name),
-            (1, 3, 6, 1, 2, 1, 1, 6, 0): s(args.location),
+            (1, 3, 6, 1, 2, 1, 1, 6, 0): s(''),
             (1, 3, 6, 1, 2, 1, 25, 3, 2, 1, 3, 1): s(args.product),
         }
         storage = ['ram'] + [x for x in args.storage.split(',') if x]
@@ -320,15 +322,12 @@ def main():
     p.add_argument('--sysobjid', default='1.3.6.1.4.1.253.8.62.1.24.2.3.1.1')
     p.add_argument('--name', default='printer')
     p.add_argument('--product', default='Test Printer')
-    p.add_argument('--contact', default='')
-    p.add_argument('--location', default='')
     p.add_argument('--languages', default='PS,PCL')
     p.add_argument('--storage', default='disk')
     p.add_argument('--file-access', choices=('on', 'off'), default='on')
     p.add_argument('--spool', default='spool')
-    p.add_argument('--disk', help='file system folder (default SPOOL/disk)')
     args = p.parse_args()
-    args.disk = os.path.abspath(args.disk or os.path.join(args.spool, 'disk'))
+    args.disk = os.path.abspath(os.path.join(args.spool, 'disk'))
     for volume in ['0'] + (['1'] if 'flash' in args.storage else []):  # 0: the disk, 1: flash
         os.makedirs(os.path.join(args.disk, volume), exist_ok=True)
     Job.counter = len([f for f in os.listdir(args.spool) if f.startswith('job-')])
