@@ -103,10 +103,11 @@ namespace FMU.Tests
             Assert.True(watch.ElapsedMilliseconds < FMUSnmpUtil.SnmpClient.Timeout, watch.ElapsedMilliseconds + " ms");
 
             this.complete.Reset();
-            watch.Restart();
+            this.found.Clear();
             Thread sweep = new Thread(() => discovery.ExtendSearchToNetworkClr("255.255.0.0", "127.0.0.1"));
             sweep.Start();
-            Thread.Sleep(200);
+            // Stopped once the sweep runs (its first printer is reported), well before its 65534 hosts are asked.
+            Assert.True(SpinWait.SpinUntil(() => { lock (this.found) { return this.found.Count > 0; } }, 3000));
             discovery.StopDiscovery();
             Assert.True(sweep.Join(3000));
             Assert.Equal(2, this.completions);
