@@ -8,7 +8,6 @@ namespace FMUController
         bool IsBarcodeEnabled { get; }
         bool IsLogEnabled { get; }
         bool IsTelemetryEnabled { get; }
-        bool IsProductionTelemetry { get; }
         string TelemetryKey { get; }
     }
 }

@@ -9,7 +9,6 @@ namespace FMUController
     {
         PrinterListData GetPersistentPrinterList();
         bool AddPrinter(ref PrinterData pPrinter);
-        bool RemovePrinter(ref PrinterData printer);
         void UpdateFontListData(string pIPAddress, FontListData pFontList);
     }
 }

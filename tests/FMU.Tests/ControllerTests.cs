@@ -462,7 +462,6 @@ namespace FMU.Tests
             public bool IsBarcodeEnabled => false;
             public bool IsLogEnabled => false;
             public bool IsTelemetryEnabled => true;
-            public bool IsProductionTelemetry => false;
             public string TelemetryKey => "key";
         }
 
