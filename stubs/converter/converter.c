@@ -445,6 +445,14 @@ int GetFontTypeName(const char *fileName, char *fontName, char *psFontName, Prin
     return rc;
 }
 
+/* Hex bytes, 32 a line. */
+static void put_hex(FILE *out, const unsigned char *p, size_t n)
+{
+    size_t i;
+    for (i = 0; i < n; i++)
+        fprintf(out, i % 32 == 31 ? "%02x\n" : "%02x", p[i]);
+}
+
 int PfbToPFA(const char *fileName, const char *outFile)
 {
     unsigned char *data;
@@ -496,8 +504,9 @@ int PfbToPFA(const char *fileName, const char *outFile)
         }
         else
         {
-            for (i = 0; i < n; i++)
-                fprintf(out, (i % 32 == 31 || i + 1 == n) ? "%02x\n" : "%02x", data[pos + i]);
+            put_hex(out, data + pos, n);
+            if (n % 32)
+                fputc('\n', out);
         }
         pos += n;
         if (pos == len)
@@ -507,14 +516,6 @@ int PfbToPFA(const char *fileName, const char *outFile)
     if (fclose(out) != 0 && rc == CNVT_SUCCESS)
         rc = CNVT_DISK_FULL;
     return rc;
-}
-
-/* Hex bytes, 32 a line. */
-static void put_hex(FILE *out, const unsigned char *p, size_t n)
-{
-    size_t i;
-    for (i = 0; i < n; i++)
-        fprintf(out, i % 32 == 31 ? "%02x\n" : "%02x", p[i]);
 }
 
 /* One sfnts string: the bytes, a zero pad byte, as hex. */
