@@ -166,9 +166,8 @@ namespace FMU.View
 
         private void DirBtn_Click(Object sender, RoutedEventArgs e)
         {
-            // Unlike the back and forward buttons, this does not call RefreshDirButton after
-            // opening the folder.
             _viewModel.OpenDirectory((sender as Button).Tag.ToString());
+            RefreshDirButton();
         }
 
         public void PrevBtn_Click(Object sender, RoutedEventArgs e)
@@ -221,7 +220,7 @@ namespace FMU.View
                 Storyboard CloseStoryBoard = this.Resources["CloseSearchStoryboard"] as Storyboard;
                 if (CloseStoryBoard != null)
                 {
-                    CloseStoryBoard.Begin();
+                    CloseStoryBoard.Begin(this);
                 }
                 this.SearchTextBox.IsEnabled = false;
                 this.DirPath.Visibility = Visibility.Visible;
@@ -233,7 +232,7 @@ namespace FMU.View
                 Storyboard OpenStoryBoard = this.Resources["OpenSearchStoryboard"] as Storyboard;
                 if (OpenStoryBoard != null)
                 {
-                    OpenStoryBoard.Begin();
+                    OpenStoryBoard.Begin(this);
                 }
                 this.SearchTextBox.IsEnabled = true;
                 this.SearchTextBox.Focus();

@@ -232,8 +232,8 @@ namespace FMU.View
         {
             try
             {
-                // With no font selected the index is -1, so ElementAt throws and the catch only
-                // logs it.
+                // A button in a row doesn't select its row, so the row is taken from the button.
+                FontListBox.SelectedItem = ((FrameworkElement)sender).DataContext;
                 int _index = FontListBox.SelectedIndex;
                 FontData fd = _viewModel.FontList.ElementAt(_index);
                 _viewModel.OnEditFont(fd);
@@ -248,6 +248,7 @@ namespace FMU.View
         {
             try
             {
+                FontListBox.SelectedItem = ((FrameworkElement)sender).DataContext;
                 int _index = FontListBox.SelectedIndex;
                 FontData fd = _viewModel.FontList.ElementAt(_index);
 
@@ -304,6 +305,7 @@ namespace FMU.View
             try
             {
                 int _prevIndex = 0; ;
+                DiscoveredPrintersList.SelectedItem = ((FrameworkElement)sender).DataContext;
                 // After removal the same index is reselected, so the next printer moves into
                 // place. For example, removing index 0 of 3 leaves 2 items and reselects 0.
                 // Removing index 2 of 3 leaves 2, equal to the old index, so 1 is chosen.
@@ -468,6 +470,9 @@ namespace FMU.View
                 this.AddFontsBtn.IsEnabled = true;
                 this.AddFontsBtn.Opacity = 1;
                 PrinterData tempPrinterData = (PrinterData)DiscoveredPrintersList.SelectedItem;
+                // The same printer stays selected, so no SelectionChanged shows the fonts just read.
+                _viewModel.pupulateFonts(tempPrinterData);
+                _printerDataManager.NotifyFontListUpdated(false);
                 if ((DiscoveredPrintersList.SelectedItem as PrinterData).isLowEndDevice())
                 {
                     this.BarcodeBtn.IsEnabled = false;
