@@ -7,7 +7,8 @@
  *                     Type 42 or PCL soft font file
  *   PfbToPFA          PFB segments to a PFA (binary segments as hex lines)
  *   TtfToPFA          TrueType wrapped as a Type 42 PFA
- *   TtfToPCL          TrueType wrapped as a PCL TrueType soft font (format 15 or 16 header)
+ *   TtfToPCL          TrueType as a PCL TrueType soft font: format 16 with the whole font, or
+ *                     format 15 with the global tables and each glyph as a character
  *   ConvertPrnToMacro a .prn job wrapped as a permanent PCL macro
  * Backslashes in paths are read as slashes.
  */
@@ -289,8 +290,9 @@ static unsigned cmap_glyph(const Sfnt *s, unsigned code)
 
 /* ---- Type 1 and Type 42 ---- */
 
-/* Value of "/Key" in PostScript text: a /name (or a (string) when asString); 0 if absent. */
-static int ps_value(const char *text, const char *key, int asString, char *out)
+/* Value of the entry "/Key value def" in PostScript text: a /name, a (string) or a number, as kind
+   is '/', '(' or '0'; 0 if absent. */
+static int ps_value(const char *text, const char *key, char kind, char *out)
 {
     const char *p = text;
     size_t n = strlen(key);
@@ -302,15 +304,21 @@ static int ps_value(const char *text, const char *key, int asString, char *out)
             continue;   /* a longer key */
         while (*v == ' ' || *v == '\t')
             v++;
-        if (*v != (asString ? '(' : '/'))
+        if (kind == '0' ? *v < '0' || *v > '9' : *v++ != kind)
             continue;
-        v++;
-        for (e = v; *e && (asString ? *e != ')' : (*e > ' ' && !strchr("/()[]{}<>%", *e))); e++)
+        for (e = v; *e && (kind == '(' ? *e != ')' : kind == '0' ? *e >= '0' && *e <= '9' : *e > ' ' && !strchr("/()[]{}<>%", *e)); e++)
             ;
         if (e == v)
             continue;
         copy_name(out, v, (size_t)(e - v));
-        return 1;
+        e += kind == '(';
+        while (*e == ' ' || *e == '\t')
+            e++;
+        if (strncmp(e, "readonly", 8) == 0)
+            for (e += 8; *e == ' ' || *e == '\t'; e++)
+                ;
+        if (strncmp(e, "def", 3) == 0)   /* the entry itself, not a use of the key */
+            return 1;
     }
     return 0;
 }
@@ -320,17 +328,16 @@ static int type1_names(const char *text, char *fontName, char *psName, PrintingF
 {
     static const char *starts[] = { "%!PS-AdobeFont", "%!FontType1", "%!PS-TrueTypeFont", "%!PS-Adobe-3.0 Resource-Font" };
     char value[NAME_MAX_BYTES + 1];
-    const char *ft;
     unsigned i;
     for (i = 0; i < sizeof starts / sizeof starts[0]; i++)
         if (strncmp(text, starts[i], strlen(starts[i])) == 0)
             break;
-    if (i == sizeof starts / sizeof starts[0] || (ft = strstr(text, "/FontType")) == NULL)
+    if (i == sizeof starts / sizeof starts[0] || !ps_value(text, "/FontType", '0', value))
         return CNVT_INVALID_PS_FILE;
-    type->Subtype = (uint16_t)atoi(ft + 9);
+    type->Subtype = (uint16_t)atoi(value);
     if (type->Subtype != 1 && type->Subtype != 3 && type->Subtype != 42)
         return CNVT_INVALID_PS_FILE;
-    if (!ps_value(text, "/FontName", 0, value) && !ps_value(text, "/FullName", 1, value))
+    if (!ps_value(text, "/FontName", '/', value) && !ps_value(text, "/FullName", '(', value))
         return CNVT_INVALID_PS_FILE;
     copy_name(fontName, value, strlen(value));
     copy_name(psName, value, strlen(value));
@@ -619,28 +626,161 @@ int TtfToPFA(const char *fileName, const char *pfaFileName)
 }
 
 static void put16(unsigned char *p, unsigned v) { p[0] = (unsigned char)(v >> 8); p[1] = (unsigned char)v; }
+static void put32(unsigned char *p, uint32_t v) { put16(p, v >> 16); put16(p + 2, v & 0xFFFF); }
+
+/* Glyph g's outline in glyf, through loca; 0 when loca or glyf has no such glyph. */
+static int glyph_data(const Sfnt *s, unsigned g, const unsigned char **p, uint32_t *n)
+{
+    uint32_t locaLen, glyfLen, from, to;
+    const unsigned char *loca = sfnt_table(s, "loca", &locaLen), *glyf = sfnt_table(s, "glyf", &glyfLen);
+    unsigned size = be16(sfnt_table(s, "head", NULL) + 50) ? 4 : 2;
+    if (loca == NULL || glyf == NULL || (g + 2) * size > locaLen)
+        return 0;
+    from = size == 4 ? be32(loca + 4 * g) : 2u * be16(loca + 2 * g);
+    to = size == 4 ? be32(loca + 4 * g + 4) : 2u * be16(loca + 2 * g + 2);
+    if (from > to || to > glyfLen)
+        return 0;
+    *p = glyf + from;
+    *n = to - from;
+    return 1;
+}
+
+/* Marks with 2 the glyphs a composite glyph g is built from, and theirs, unless marked already. */
+static void mark_components(const Sfnt *s, unsigned g, unsigned char *marks, unsigned numGlyphs)
+{
+    const unsigned char *p;
+    uint32_t n, at = 10;
+    unsigned flags = 0x20;
+    if (!glyph_data(s, g, &p, &n) || n < 10 || (int16_t)be16(p) >= 0)
+        return;
+    while ((flags & 0x20) && at + 4 <= n)   /* MORE_COMPONENTS */
+    {
+        unsigned c = be16(p + at + 2);
+        flags = be16(p + at);
+        if (c < numGlyphs && !marks[c])
+        {
+            marks[c] = 2;
+            mark_components(s, c, marks, numGlyphs);
+        }
+        /* arguments (words or bytes), then a scale, an x and y scale or a 2 by 2 matrix */
+        at += 4 + (flags & 1 ? 4 : 2) + (flags & 8 ? 2 : flags & 0x40 ? 4 : flags & 0x80 ? 8 : 0);
+    }
+}
+
+/* A class 15 character: its code, then the descriptor, glyph ID, outline and checksum. */
+static void put_character(FILE *out, const Sfnt *s, unsigned code, unsigned g)
+{
+    unsigned char d[8] = { 15, 0, 2, 15 };   /* format, continuation, descriptor size, class */
+    const unsigned char *p;
+    uint32_t n, i;
+    unsigned sum = 0;
+    glyph_data(s, g, &p, &n);
+    put16(d + 4, n + 4);                     /* character data size: itself, glyph ID, outline */
+    put16(d + 6, g);
+    fprintf(out, "\033*c%uE\033(s%luW", code, (unsigned long)n + 9);
+    fwrite(d, 1, 8, out);
+    fwrite(p, 1, n, out);
+    for (i = 4; i < 8; i++)
+        sum += d[i];
+    for (i = 0; i < n; i++)
+        sum += p[i];
+    fputc((256 - sum % 256) % 256, out);
+}
+
+/* The global tables of a format 15 GT segment as an sfnt of their own, with an empty gdir in
+   place of glyf and loca, whose glyphs go as characters; returns its size. */
+static size_t pcl_global_tables(const Sfnt *s, unsigned char **gt)
+{
+    static const char tags[8][5] = { "cvt ", "fpgm", "gdir", "head", "hhea", "hmtx", "maxp", "prep" };
+    const unsigned char *table[8];
+    uint32_t length[8], offset, sum, j;
+    unsigned i, n = 0, range = 1, selector = 0;
+    size_t size = 12;
+    unsigned char *rec;
+    for (i = 0; i < 8; i++)
+    {
+        length[i] = 0;
+        table[i] = i == 2 ? NULL : sfnt_table(s, tags[i], &length[i]);
+        if (table[i] != NULL || i == 2)
+        {
+            n++;
+            size += 16 + ((length[i] + 3) & ~3u);
+        }
+    }
+    for (; range * 2 <= n; range *= 2)
+        selector++;
+    *gt = calloc(size, 1);
+    memcpy(*gt, s->data, 4);
+    put16(*gt + 4, n);
+    put16(*gt + 6, 16 * range);
+    put16(*gt + 8, selector);
+    put16(*gt + 10, 16 * (n - range));
+    offset = 12 + 16 * n;
+    rec = *gt + 12;
+    for (i = 0; i < 8; i++)
+    {
+        if (table[i] == NULL && i != 2)
+            continue;
+        if (length[i])
+            memcpy(*gt + offset, table[i], length[i]);
+        for (sum = 0, j = 0; j < length[i]; j += 4)
+            sum += be32(*gt + offset + j);
+        memcpy(rec, tags[i], 4);
+        put32(rec + 4, sum);
+        put32(rec + 8, offset);
+        put32(rec + 12, length[i]);
+        offset += (length[i] + 3) & ~3u;
+        rec += 16;
+    }
+    return size;
+}
 
 int TtfToPCL(const char *fileName, const char *pclFileName, int pclFormat16Support)
 {
-    unsigned char *data, hdr[72];
+    unsigned char *data, hdr[72], *gt, *marks = NULL;
     char full[NAME_MAX_BYTES + 1], ps[NAME_MAX_BYTES + 1];
     Sfnt s;
     FILE *out;
-    const unsigned char *head, *os2, *hhea, *post;
-    uint32_t os2Len;
-    size_t i, n, total;
-    unsigned sum = 0, width;
+    const unsigned char *head, *os2, *hhea, *post, *maxp, *glyph;
+    uint32_t os2Len, glyphLen;
+    size_t i, n, total, gtLen;
+    unsigned sum = 0, width, code, numGlyphs = 0;
     int rc = load_ttf(fileName, &data, &s, full, ps);
     if (rc != CNVT_SUCCESS)
         return rc;
-    if (!pclFormat16Support && s.len > 65535)
+    /* Format 16 carries the whole font in its GT segment; format 15 the global tables (at most
+       64 KB), and each glyph its symbol set reaches, with the glyphs composites use, as a character. */
+    gt = data;
+    gtLen = s.len;
+    if (!pclFormat16Support)
     {
-        free(data);
-        return CNVT_UNSUPPORTED_TTF_FILE;   /* a format 15 segment holds at most 64 KB */
+        if ((maxp = sfnt_table(&s, "maxp", NULL)) == NULL || sfnt_table(&s, "hhea", NULL) == NULL ||
+            sfnt_table(&s, "hmtx", NULL) == NULL || !glyph_data(&s, 0, &glyph, &glyphLen))
+        {
+            free(data);
+            return CNVT_INVALID_TTF_FILE;
+        }
+        if ((gtLen = pcl_global_tables(&s, &gt)) > 65535)
+        {
+            free(gt);
+            free(data);
+            return CNVT_UNSUPPORTED_TTF_FILE;
+        }
+        numGlyphs = be16(maxp + 4);
+        marks = calloc(numGlyphs + 1, 1);
+        for (code = 32; code < 256; code++)
+            if ((i = cmap_glyph(&s, code)) > 0 && i < numGlyphs && glyph_data(&s, (unsigned)i, &glyph, &glyphLen))
+                marks[i] = 1;
+        for (i = 0; i < numGlyphs; i++)
+            if (marks[i] == 1)
+                mark_components(&s, (unsigned)i, marks, numGlyphs);
     }
     out = open_path(pclFileName, "wb");
     if (out == NULL)
     {
+        if (gt != data)
+            free(gt);
+        free(marks);
         free(data);
         return CNVT_FILE_CANTWRITE;
     }
@@ -656,7 +796,7 @@ int TtfToPCL(const char *fileName, const char *pclFileName, int pclFormat16Suppo
     put16(hdr + 8, be16(head + 40) - be16(head + 36));   /* cell width, design units */
     put16(hdr + 10, be16(head + 42) - be16(head + 38));  /* cell height */
     hdr[13] = post && be32(post + 12) ? 0 : 1;        /* spacing: fixed or proportional */
-    put16(hdr + 14, 277);                             /* symbol set 8U */
+    put16(hdr + 14, pclFormat16Support ? 277 : 14);   /* symbol set 8U; format 15 codes are Latin 1, 0N */
     put16(hdr + 16, width);                           /* pitch */
     if (os2 && os2Len >= 6)                           /* stroke weight from the weight class */
         hdr[24] = (unsigned char)(signed char)(((int)be16(os2 + 4) - 400) / 100);
@@ -676,7 +816,7 @@ int TtfToPCL(const char *fileName, const char *pclFileName, int pclFormat16Suppo
     }
     hdr[70] = 1;                                      /* scaling technology: TrueType */
     /* header, GT segment (the sfnt), null segment, reserved byte, checksum */
-    total = 72 + (pclFormat16Support ? 6 : 4) * 2 + s.len + 2;
+    total = 72 + (pclFormat16Support ? 6 : 4) * 2 + gtLen + 2;
     fprintf(out, "\033)s%luW", (unsigned long)total);
     fwrite(hdr, 1, 72, out);
     for (i = 64; i < 72; i++)
@@ -685,18 +825,18 @@ int TtfToPCL(const char *fileName, const char *pclFileName, int pclFormat16Suppo
         unsigned char seg[12] = { 'G', 'T' }, *p = seg + 2;
         if (pclFormat16Support)
         {
-            *p++ = (unsigned char)(s.len >> 24);
-            *p++ = (unsigned char)(s.len >> 16);
+            *p++ = (unsigned char)(gtLen >> 24);
+            *p++ = (unsigned char)(gtLen >> 16);
         }
-        put16(p, (unsigned)s.len);
+        put16(p, (unsigned)gtLen);
         p += 2;
         n = (size_t)(p - seg);
         for (i = 0; i < n; i++)
             sum += seg[i];
         fwrite(seg, 1, n, out);
-        fwrite(data, 1, s.len, out);
-        for (i = 0; i < s.len; i++)
-            sum += data[i];
+        fwrite(gt, 1, gtLen, out);
+        for (i = 0; i < gtLen; i++)
+            sum += gt[i];
         memset(seg, 0, sizeof seg);
         seg[0] = seg[1] = 0xFF;                        /* null segment */
         n = pclFormat16Support ? 6 : 4;
@@ -705,6 +845,17 @@ int TtfToPCL(const char *fileName, const char *pclFileName, int pclFormat16Suppo
     }
     fputc(0, out);                                    /* reserved */
     fputc((256 - sum % 256) % 256, out);              /* bytes 64 to the checksum sum to 0 */
+    if (!pclFormat16Support)
+    {
+        for (code = 32; code < 256; code++)
+            if ((i = cmap_glyph(&s, code)) < numGlyphs && marks[i] == 1)
+                put_character(out, &s, code, (unsigned)i);
+        for (i = 0; i < numGlyphs; i++)
+            if (marks[i] == 2)
+                put_character(out, &s, 0xFFFF, (unsigned)i);   /* reached only through composites */
+        free(gt);
+        free(marks);
+    }
     free(data);
     return fclose(out) == 0 ? CNVT_SUCCESS : CNVT_DISK_FULL;
 }

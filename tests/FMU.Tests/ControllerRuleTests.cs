@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using FMUController;
 using FMUDataModel;
 using Xunit;
@@ -42,8 +43,10 @@ namespace FMU.Tests
             // The first segment says it is longer than the file: its names read, but it does not convert.
             byte[] type1 = File.ReadAllBytes(Path.Combine(fonts, "TestType1B.pfb"));
             File.WriteAllBytes(pfb, type1.Take(5 + BitConverter.ToInt32(type1, 2)).ToArray());
-            // Over 64 KB, a TrueType font fits no PCL format 15 soft font.
-            File.WriteAllBytes(ttf, File.ReadAllBytes(Path.Combine(fonts, "TestSans.ttf")).Concat(new byte[65536]).ToArray());
+            // Without glyf, a TrueType font has no glyphs for PCL format 15 characters; as PostScript it still converts.
+            byte[] sans = File.ReadAllBytes(Path.Combine(fonts, "TestSans.ttf"));
+            sans[Encoding.ASCII.GetString(sans, 0, 12 + 16 * sans[5]).IndexOf("glyf") + 3] = (byte)'x';
+            File.WriteAllBytes(ttf, sans);
             Func<string, FontData.SupportedPDLType, FontData> font = (file, target) =>
             {
                 FontData data = new FontData { FontFilePath = WindowsPath(file) };

@@ -35,6 +35,8 @@ namespace FMU.Tests
     {
         internal const string Alpha = "127.0.0.2";
         internal const string Beta = "127.0.0.3";
+        /// <summary>A TrueType font over 64 KB, from Debian's fonts-dejavu-core.</summary>
+        internal const string DejaVuSansMono = "/usr/share/fonts/truetype/dejavu/DejaVuSansMono.ttf";
         private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
         private readonly PrinterStandIns printers;
 
@@ -313,6 +315,10 @@ namespace FMU.Tests
             Assert.Equal(new[] { "PS TestSans-Regular" }, Fonts(root, second, 1));
             root.AddFont(other, Font(root, "TestSans.ttf", FontData.SupportedPDLType.PCL));
             Assert.Equal(new[] { "PCL Test Sans Regular", "PS TestSans-Regular" }, Fonts(root, second, 2));
+            // This printer has no PCL format 16: a font over 64 KB goes as format 15, its glyphs as characters.
+            Assert.False(other.PCLFormat16Support);
+            Assert.Equal(FontUtility.eFontErrorCode.eSuccess, root.AddFont(other, Font(root, DejaVuSansMono, FontData.SupportedPDLType.PCL)));
+            Assert.Contains("PCL DejaVu Sans Mono", Fonts(root, second, 3));
         }
 
         [Fact]
