@@ -350,8 +350,8 @@ namespace FMUController
 
                 //Send with option PS             
                 FontUtility.eFontErrorCode sendPSResult = _fontUtility.SendFontToPrinter(oPrinter, oFont, false, "", FontData.SupportedPDLType.PS);
-                // The two error codes are combined with a bitwise AND of their enum values.
-                return sendPCLResult & sendPSResult;
+                // Each error is its own bit, so OR keeps a failure of either language.
+                return sendPCLResult | sendPSResult;
             }
             else if (oFont.TargetPDLType == FontData.SupportedPDLType.PCL)
             {

@@ -897,9 +897,10 @@ loop
                 }
                 else if (FontTypeFlag == FontData.SupportedPDLType.PCL)
                 {
-                    // The listed models try a direct-download job first; a -1 result falls back to
-                    // normal TrueType-to-PCL conversion.
-                    if (pPrinterData.ModelName.IndexOf("7428") > -1||
+                    // When sending, the listed models try a direct-download job first; a -1 result
+                    // falls back to normal TrueType-to-PCL conversion. An export file is never a
+                    // direct-download job, so an export always converts.
+                    if (!bExportToFile && (pPrinterData.ModelName.IndexOf("7428") > -1||
                           pPrinterData.ModelName.IndexOf("7425") > -1 || pPrinterData.ModelName.IndexOf("7435") > -1||
                          pPrinterData.ModelName.IndexOf("7120") > -1 || pPrinterData.ModelName.IndexOf("Color 560") > -1||
                          pPrinterData.ModelName.IndexOf("7345") > -1 || pPrinterData.ModelName.IndexOf("7328") > -1 ||
@@ -907,18 +908,11 @@ loop
                          pPrinterData.ModelName.IndexOf("7242") > -1 || pPrinterData.ModelName.IndexOf("Color 550") > -1 ||
                          pPrinterData.ModelName.IndexOf("5222") > -1 || pPrinterData.ModelName.IndexOf("5225") > -1 || pPrinterData.ModelName.IndexOf("5230") > -1 || pPrinterData.ModelName.IndexOf("Phaser 6280") > -1 || pPrinterData.ModelName.IndexOf("7125") > -1 ||
                         pPrinterData.ModelName.IndexOf("D95") > -1 || pPrinterData.ModelName.IndexOf("D110") > -1 || pPrinterData.ModelName.IndexOf("D125") > -1
-                        )
+                        ))
                     {
                         //TtfDirectDownloadFormat() for Andale*.ttf garbled fix
                         string tempFileName = System.IO.Path.GetTempPath() + "dwnAndaleTTF.prn";
-                        if (!bExportToFile)
-                        {
-                            strPCLFilePath = tempFileName;
-                        }
-                        else
-                        {
-                            tempFileName = strPCLFilePath;
-                        }
+                        strPCLFilePath = tempFileName;
                         if (TtfDirectDownloadFormat(tempFileName) != -1)
                         {
                             return (int)eFontErrorCode.eSuccess;

@@ -57,15 +57,16 @@ namespace FMU.Tests
 
             Assert.Equal(FontUtility.eFontErrorCode.eFileExtentionNotSupprted, root.AddFont(printer, font(text, FontData.SupportedPDLType.PS)));
             Assert.Equal(FontUtility.eFontErrorCode.eInvalidPSFile, root.AddFont(printer, font(pfb, FontData.SupportedPDLType.PS)));
-            Assert.Equal(FontUtility.eFontErrorCode.eInvalidTTFFile, root.AddFont(printer, font(ttf, FontData.SupportedPDLType.PCL)));
+            // Sent as both, the PCL half fails and only the PostScript font arrives: the send is no success.
+            Assert.Equal(FontUtility.eFontErrorCode.eInvalidTTFFile, root.AddFont(printer, font(ttf, FontData.SupportedPDLType.PSANDPCL)));
             PrinterData gone = AddPrinter(root, address);
             gone.IPAddress = "127.0.0.97";
             Assert.Equal(FontUtility.eFontErrorCode.eSendFailed, root.AddFont(gone, Font(root, "TestType1.pfa", FontData.SupportedPDLType.PS)));
-            Assert.Empty(root.GetFontList(address, true));
+            Assert.Equal(new[] { "PS TestSans-Regular" }, Fonts(root, address, 1));
 
             printer.lPort9100 = 0;
             Assert.Equal(FontUtility.eFontErrorCode.eSuccess, root.AddFont(printer, Font(root, "TestBitmap.sfp", FontData.SupportedPDLType.PCL)));
-            Assert.Equal(new[] { "PCL TestBitmap" }, Fonts(root, address, 1));
+            Assert.Equal(new[] { "PCL TestBitmap", "PS TestSans-Regular" }, Fonts(root, address, 2));
             File.Delete(text);
             File.Delete(pfb);
             File.Delete(ttf);

@@ -371,6 +371,25 @@ namespace FMU.Tests
         }
 
         [Fact]
+        public void ExportOfTrueTypeFontsAsPCLForADirectDownloadModelHoldsEachFont()
+        {
+            const string address = "127.0.0.36";
+            this.printers.Start(address, "--sysobjid", "1.3.6.1.4.1.253.8.62.1.30.2.7.1.1");
+            FMURoot root = NewRoot();
+            PrinterData printer = AddPrinter(root, address);
+            string export = WindowsPath(Path.GetTempPath()) + "\\fmu-" + Guid.NewGuid().ToString("N") + ".exp";
+            Assert.Contains("D95", printer.ModelName);
+
+            Assert.Equal(FontUtility.eFontErrorCode.eSuccess, root.ExportFontListToFile(printer, Font(root, "TestSans.ttf", FontData.SupportedPDLType.PCL), export, FontData.SupportedPDLType.PCL));
+            Assert.Equal(FontUtility.eFontErrorCode.eSuccess, root.ExportFontListToFile(printer, Font(root, DejaVuSansMono, FontData.SupportedPDLType.PCL), export, FontData.SupportedPDLType.PCL));
+
+            string jobs = File.ReadAllText(export, Latin1);
+            Assert.Contains("\\fonts\\Test Sans Regular\"", jobs);
+            Assert.Contains("\\fonts\\DejaVu Sans Mono\"", jobs);
+            File.Delete(export);
+        }
+
+        [Fact]
         public void BarcodeUtilityInstallsTestPrintsAndRemovesWhereTheModelAllowsIt()
         {
             const string address = "127.0.0.28", noStorage = "127.0.0.29";

@@ -192,6 +192,7 @@ namespace FMU.ViewModel
             SaveFileDialog saveFileDialog = new SaveFileDialog();
             saveFileDialog.Filter = TextResources.TextResources.IDS_EXPORT_FILE_FILTER;
             saveFileDialog.DefaultExt = ".exp";
+            saveFileDialog.RestoreDirectory = true;
             if (saveFileDialog.ShowDialog() != true)
             {
                 return;
