@@ -674,7 +674,8 @@ static void put_character(FILE *out, const Sfnt *s, unsigned code, unsigned g)
     const unsigned char *p;
     uint32_t n, i;
     unsigned sum = 0;
-    glyph_data(s, g, &p, &n);
+    if (!glyph_data(s, g, &p, &n))
+        return;
     put16(d + 4, n + 4);                     /* character data size: itself, glyph ID, outline */
     put16(d + 6, g);
     fprintf(out, "\033*c%uE\033(s%luW", code, (unsigned long)n + 9);
@@ -769,7 +770,7 @@ int TtfToPCL(const char *fileName, const char *pclFileName, int pclFormat16Suppo
         numGlyphs = be16(maxp + 4);
         marks = calloc(numGlyphs + 1, 1);
         for (code = 32; code < 256; code++)
-            if ((i = cmap_glyph(&s, code)) > 0 && i < numGlyphs && glyph_data(&s, (unsigned)i, &glyph, &glyphLen))
+            if ((i = cmap_glyph(&s, code)) > 0 && i < numGlyphs)
                 marks[i] = 1;
         for (i = 0; i < numGlyphs; i++)
             if (marks[i] == 1)
