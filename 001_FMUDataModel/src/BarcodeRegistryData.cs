@@ -26,6 +26,7 @@ namespace FMUDataModel
                 {
                     bcpsRegistryKey.SetValue("IBU_Installed", "1");
                     bcpsRegistryKey.SetValue("IP_Address", deviceIP);
+                    bcpsRegistryKey.Close();
                     result = true;
                 }
             }
@@ -72,6 +73,7 @@ namespace FMUDataModel
                             }
                         }
                     }
+                    bcpsRegistryKey.Close();
                 }
             }
             catch(Exception exception)

@@ -78,13 +78,16 @@ namespace FMUDataModel
             Stream saveFileStream = null;
             try
             {
-                saveFileStream = new FileStream(FileName, FileMode.Create);
                 BinaryFormatter serializer = new BinaryFormatter();
-                serializer.Serialize(saveFileStream, item);
+                // Serialized into memory first, so a failure leaves the saved file as it was.
+                MemoryStream buffer = new MemoryStream();
+                serializer.Serialize(buffer, item);
+                saveFileStream = new FileStream(FileName, FileMode.Create);
+                buffer.WriteTo(saveFileStream);
             }
-            catch (System.Runtime.Serialization.SerializationException)
+            catch (System.Runtime.Serialization.SerializationException exception)
             {
-
+                Logger.Log(exception, true, 0);
                 return;
             }
             finally

@@ -40,7 +40,7 @@ namespace FMUDataModel
         {
             SavedState = UserSavedState.Click;
             FontList = new FontListData();
-            MimicPath = System.IO.Path.Combine((System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase) + @"\PrinterMimic\Mimic_XX_Obrefen_48x48.png"));
+            MimicPath = System.IO.Path.Combine((System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\PrinterMimic\Mimic_XX_Obrefen_48x48.png"));
             
         }
         public string IPAddress { get; set; }

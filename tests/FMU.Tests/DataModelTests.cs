@@ -83,6 +83,8 @@ namespace FMU.Tests
             Assert.Null(store.Read());
             store.Write(new PrinterListData { printer });
             Assert.Equal("Phaser", store.Read().GetPrinterData("127.0.0.2").ModelName);
+            store.Write(new PrinterListData { new UnsavablePrinter { IPAddress = "127.0.0.3" } });
+            Assert.Equal("Phaser", store.Read().GetPrinterData("127.0.0.2").ModelName);
 
             File.WriteAllText(store.FileName, "not a saved list");
             Assert.Null(store.Read());
@@ -90,6 +92,10 @@ namespace FMU.Tests
         }
 
         private void OnPrinterChanged(object sender, PropertyChangedEventArgs e)
+        {
+        }
+
+        private class UnsavablePrinter : PrinterData
         {
         }
 
