@@ -123,6 +123,12 @@ namespace FMU.Tests
                 Assert.Equal("alpha", device.GetName());
                 Assert.Equal("127.0.0.2", device.GetIPAddress());
                 Assert.True(device.IsObrefenDeviceClr());
+                using (PrintingDeviceClr same = new PrintingDeviceClr())
+                {
+                    Assert.True(discovery.VerifyPrinterIP("127.0.0.2", same));
+                    Assert.True(device.op_Equality(same));
+                    Assert.Equal("alpha", same.GetName());
+                }
             }
             Assert.True(discovery.VerifyPrinterIP("127.0.0.3"));
             Assert.False(discovery.VerifyPrinterIP("127.0.0.9"));

@@ -220,21 +220,8 @@ namespace CommInterop
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool op_Equality(PrintingDeviceClr kroRightHandSide)
 		{
-			bool flag2;
-			try
-			{
-				// Two devices are equal when both IP address and name match.
-				flag2 = (this.GetIPAddress() == kroRightHandSide.GetIPAddress()) && (this.GetName() == kroRightHandSide.GetName());
-			}
-			finally
-			{
-				// The right-hand device is always disposed, which frees its native record, so it
-				// cannot be used after this comparison.
-				if (kroRightHandSide != null)
-				{
-					kroRightHandSide.Dispose();
-				}
-			}
+			// Two devices are equal when both IP address and name match; both stay usable.
+			bool flag2 = (this.GetIPAddress() == kroRightHandSide.GetIPAddress()) && (this.GetName() == kroRightHandSide.GetName());
 			return flag2;
 		}
 
