@@ -402,7 +402,8 @@ namespace FMUController
                 _deviceDiscoveryClr.StopDiscovery();
             }
 
-            if (this.AutoExtendNetworkSearch && _discoveryThread != null)
+            // Both the automatic extended search and the subnet sweep run on this thread.
+            if (_discoveryThread != null)
             {
                 _discoveryThread.Abort("User Cancel Discovery");
                 _discoveryThread.Join();

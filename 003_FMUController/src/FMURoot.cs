@@ -173,6 +173,10 @@ namespace FMUController
         {
             FontListData fontList = GetFontList(ipAddress);
             _persistentPrinter.UpdateFontListData(ipAddress, fontList);
+            if (fontList == null)
+            {
+                return false;
+            }
 
             foreach (FontData f in fontList)
             {

@@ -646,7 +646,8 @@ loop
                 {
                     lstFiles.Add(szPCLFileName);
                 }
-                if (szPrnFileName.Length > 0)
+                // A PCL and PS job written into one file is sent once.
+                if (szPrnFileName.Length > 0 && szPrnFileName != szPCLFileName)
                 {
                     lstFiles.Add(szPrnFileName);
                 }
@@ -733,13 +734,14 @@ loop
                 string szTempMacroFilePath = System.IO.Path.GetTempPath() + "tmpMacroFile.tmp";
                 _converterUtil.ConvertPrnToMacro(szFileName, szTempMacroFilePath, pFontData.FontID, pPrinterData.ModelName);
 
-                string fileTxtPrn = System.IO.File.ReadAllText(szFileName);
+                // Latin 1 keeps every byte, so binary raster data reaches the printer unchanged.
+                string fileTxtPrn = System.IO.File.ReadAllText(szFileName, Encoding.GetEncoding(28591));
                 string szTempPrnFilePath = System.IO.Path.GetTempPath() + "tmpFile.tmp";
 
                 int strLtrDosAt = fileTxtPrn.LastIndexOf('@');
                 string strSection1 = fileTxtPrn.Substring(0, strLtrDosAt);
                 string strSection2 = fileTxtPrn.Substring(strLtrDosAt + 8);
-                System.IO.File.WriteAllText(szTempPrnFilePath, strSection1 + strSection2);
+                System.IO.File.WriteAllText(szTempPrnFilePath, strSection1 + strSection2, Encoding.GetEncoding(28591));
 
                 szFileName = szTempPrnFilePath;
 
@@ -913,7 +915,7 @@ loop
                         //TtfDirectDownloadFormat() for Andale*.ttf garbled fix
                         string tempFileName = System.IO.Path.GetTempPath() + "dwnAndaleTTF.prn";
                         strPCLFilePath = tempFileName;
-                        if (TtfDirectDownloadFormat(tempFileName) != -1)
+                        if (TtfDirectDownloadFormat(tempFileName, szFileName) != -1)
                         {
                             return (int)eFontErrorCode.eSuccess;
                         }
@@ -948,6 +950,8 @@ loop
                     {
                         string szTempPCLFilePath = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
                         strPCLFilePath = szTempPCLFilePath;
+                        // Both jobs are appended below, so a file left by an earlier send goes first.
+                        System.IO.File.Delete(szTempPCLFilePath);
                     }
 
                     string szTempPubFilePath = System.IO.Path.GetTempPath() + "tmpPcl.tmp";
@@ -1370,11 +1374,11 @@ loop
             return true;
         }
 
-        private int TtfDirectDownloadFormat(string filename)
+        private int TtfDirectDownloadFormat(string filename, string fontFileName)
         {
             int argNum = 0;
             string argument = "";
-            string[] arg = new string[0];
+            string[] arg = { fontFileName };
             string newFileName = "";
             string fontName = "";
 
@@ -1409,7 +1413,7 @@ loop
                         }
                     }
                     int fileIndex = cleanCommands.IndexOf("ANMD");
-                    while (fileIndex > -1)
+                    if (fileIndex > -1)
                         fontName = cleanCommands.Substring(fileIndex);
                     argument = cleanCommands;
                 }
@@ -1421,7 +1425,7 @@ loop
                         return -1;
                     }
                     int fileIndex = arg[argNum].IndexOf("ANMD");
-                    while (fileIndex > -1)
+                    if (fileIndex > -1)
                         fontName = arg[argNum].Substring(fileIndex);
                 }
             }
@@ -1434,7 +1438,7 @@ loop
                     return -1;
                 }
                 int fileIndex = arg[0].IndexOf("ANMD");
-                while (fileIndex > -1)
+                if (fileIndex > -1)
                     fontName = arg[0].Substring(fileIndex);
             }
             argNum += 1;

@@ -100,6 +100,8 @@ namespace FMUController
             // Nothing is saved before this runs, so changes are lost if the process ends before
             // Dispose or finalization.
             _persistent.Write(_printerListData);
+            // Saved once: the finalizer must not write this list again over a newer one.
+            GC.SuppressFinalize(this);
         }
     }
 }

@@ -37,8 +37,7 @@ namespace FMUController
                         sFilePath += "\\" + "fontlist_letter" + ".ps";
                     }
                 }
-
-                if (PaperTypeValue == 9)   // A4
+                else   // A4, and every other paper size
                 {
                     if (pPrinterProfileData.PCLMacro != 2)
                     {

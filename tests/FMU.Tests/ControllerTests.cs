@@ -216,6 +216,16 @@ namespace FMU.Tests
             root.StopDeviceDiscovery();
             Assert.True(complete.Wait(5000));
             Assert.True(DateTime.Now - started < TimeSpan.FromSeconds(1.5));
+
+            // A subnet sweep without the automatic extension ends with the stop too, even one that
+            // has not begun yet: nothing is found after it.
+            discover(() => root.DiscoverDevice(false));
+            found.Clear();
+            root.DiscoverDevice("255.255.0.0", "127.0.0.1");
+            root.StopDeviceDiscovery();
+            int foundAtStop = found.Count;
+            Thread.Sleep(3000);
+            Assert.Equal(foundAtStop, found.Count);
         }
 
         [Fact]
@@ -308,7 +318,8 @@ namespace FMU.Tests
             Assert.Equal(new[] { "PCL Test Sans Regular", "PCL TestBitmap", "PCL TestExport", "PCLMacro 5", "PS TestSans-Regular", "PS TestType1", "PS TestType1B" },
                 Fonts(root, address, 7));
             Assert.StartsWith("%!PS-AdobeFont-1.0: TestType1B", File.ReadAllText(this.printers.DiskFile(address, "0:\\fonts\\TestType1B")));
-            Assert.Contains("Overlay test", File.ReadAllText(this.printers.DiskFile(address, "0:\\pcl\\macros\\5")));
+            // The overlay's raster row keeps its bytes.
+            Assert.Contains("Overlay test\x1b*r1A\x1b*b2W\xff\x80", File.ReadAllText(this.printers.DiskFile(address, "0:\\pcl\\macros\\5"), Latin1));
 
             PrinterData other = AddPrinter(root, second);
             root.AddFont(other, Font(root, "TestSans.ttf", FontData.SupportedPDLType.PS));
@@ -387,6 +398,19 @@ namespace FMU.Tests
             Assert.Contains("\\fonts\\Test Sans Regular\"", jobs);
             Assert.Contains("\\fonts\\DejaVu Sans Mono\"", jobs);
             File.Delete(export);
+
+            // Sent with a direct-download job left in the temp folder, a font that is no such download still converts.
+            string leftover = Path.Combine(Path.GetTempPath(), "dwnAndaleTTF.prn");
+            File.WriteAllText(leftover, string.Empty);
+            try
+            {
+                Assert.Equal(FontUtility.eFontErrorCode.eSuccess, root.AddFont(printer, Font(root, "TestSans.ttf", FontData.SupportedPDLType.PCL)));
+            }
+            finally
+            {
+                File.Delete(leftover);
+            }
+            Assert.Equal(new[] { "PCL Test Sans Regular" }, Fonts(root, address, 1));
         }
 
         [Fact]
