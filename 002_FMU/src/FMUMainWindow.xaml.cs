@@ -229,6 +229,7 @@ namespace FMU
                         // REMOVE_FAILED.
                         if (_fmuRoot.IsFontRemoved(printerDataManager.GetSelectedPrinterItem().IPAddress, sentFont._fontItem))
                         {
+                            removedFonts++;
                             sentFont.FontState = EnumCollection.State.REMOVED;
                             Telemetry.Instance.TrackInstallEvent(true, printerDataManager.GetSelectedPrinterItem()?.ModelName,
                                 sentFont._fontItem.FontName, "17", sentFont._fontItem.PDLType.ToString());

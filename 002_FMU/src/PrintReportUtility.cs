@@ -130,8 +130,8 @@ namespace FMU
             PrintDialog printDialog = new PrintDialog();
             PrinterSettings settings = new PrinterSettings();
 
-            // A paper size is always either not Letter or not A4, so this branch runs every time.
-            if (printDoc.PrinterSettings.DefaultPageSettings.PaperSize.Kind != PaperKind.Letter || printDoc.PrinterSettings.DefaultPageSettings.PaperSize.Kind != PaperKind.A4)
+            // A default paper of Letter or A4 is kept; any other is replaced below.
+            if (printDoc.PrinterSettings.DefaultPageSettings.PaperSize.Kind != PaperKind.Letter && printDoc.PrinterSettings.DefaultPageSettings.PaperSize.Kind != PaperKind.A4)
             {
                 PaperSize pageSize = new PaperSize();
 
@@ -159,6 +159,8 @@ namespace FMU
             {
                 printDoc.Print();
             }
+            printDialog.Dispose();
+            printDoc.Dispose();
         }
 
         #endregion
@@ -220,9 +222,10 @@ namespace FMU
             string header = this.reportHeader + " (" + this.ipAddress + @")";
 
             // print header to page
-            e.Graphics.DrawString(header, headerFont, new SolidBrush(Color.Black), leftMargin, topMargin);
+            e.Graphics.DrawString(header, headerFont, Brushes.Black, leftMargin, topMargin);
             // The page number is placed 25 mm to the left of the table's right edge.
-            e.Graphics.DrawString(pageString, headerFont, new SolidBrush(Color.Black), rightMargin - ReportConstants.PageRightOffset, topMargin);
+            e.Graphics.DrawString(pageString, headerFont, Brushes.Black, rightMargin - ReportConstants.PageRightOffset, topMargin);
+            headerFont.Dispose();
             pOffset = pOffset + ReportConstants.TableHeadOffset;
         }
 
@@ -233,7 +236,8 @@ namespace FMU
         private void PrintFooter(PrintPageEventArgs e)
         {
             Font footerFont = new Font(systemFontName, 8);
-            e.Graphics.DrawString(this.reportFooter, footerFont, new SolidBrush(Color.Black), leftMargin, bottomY + 1);
+            e.Graphics.DrawString(this.reportFooter, footerFont, Brushes.Black, leftMargin, bottomY + 1);
+            footerFont.Dispose();
         }
 
         /// <summary>
@@ -296,6 +300,7 @@ namespace FMU
 
             // draw vertical line
             PrintVerticalLine(e, linePointer);
+            linePointer.Dispose();
         }
 
         /// <summary>
@@ -311,23 +316,28 @@ namespace FMU
             // Each cell gets its own font size, so text in one column can be smaller than in its
             // neighbours.
             Font contentFont = AdjustFontToFitInTable(e, tabledata[0], ReportConstants.FontNameColumnWidth, ReportConstants.TableFontOffset);
-            e.Graphics.DrawString(tabledata[0], contentFont, new SolidBrush(Color.Black), leftMargin + offset, topMargin + pOffset);
+            e.Graphics.DrawString(tabledata[0], contentFont, Brushes.Black, leftMargin + offset, topMargin + pOffset);
+            contentFont.Dispose();
             offset += ReportConstants.FontNameColumnWidth;
 
             contentFont = AdjustFontToFitInTable(e, tabledata[1], ReportConstants.ResourceTypeColumnWidth, ReportConstants.TableFontOffset);
-            e.Graphics.DrawString(tabledata[1], contentFont, new SolidBrush(Color.Black), leftMargin + offset, topMargin + pOffset);
+            e.Graphics.DrawString(tabledata[1], contentFont, Brushes.Black, leftMargin + offset, topMargin + pOffset);
+            contentFont.Dispose();
             offset += ReportConstants.ResourceTypeColumnWidth;
 
             contentFont = AdjustFontToFitInTable(e, tabledata[2], ReportConstants.FontIDColumnWidth, ReportConstants.TableFontOffset);
-            e.Graphics.DrawString(tabledata[2], contentFont, new SolidBrush(Color.Black), leftMargin + offset, topMargin + pOffset);
+            e.Graphics.DrawString(tabledata[2], contentFont, Brushes.Black, leftMargin + offset, topMargin + pOffset);
+            contentFont.Dispose();
             offset += ReportConstants.FontIDColumnWidth;
 
             contentFont = AdjustFontToFitInTable(e, tabledata[3], ReportConstants.PersistenceColumnWidth, ReportConstants.TableFontOffset);
-            e.Graphics.DrawString(tabledata[3], contentFont, new SolidBrush(Color.Black), leftMargin + offset, topMargin + pOffset);
+            e.Graphics.DrawString(tabledata[3], contentFont, Brushes.Black, leftMargin + offset, topMargin + pOffset);
+            contentFont.Dispose();
             offset += ReportConstants.PersistenceColumnWidth;
 
             contentFont = AdjustFontToFitInTable(e, tabledata[4], ReportConstants.StorageColumnWidth, ReportConstants.TableFontOffset);
-            e.Graphics.DrawString(tabledata[4], contentFont, new SolidBrush(Color.Black), leftMargin + offset, topMargin + pOffset);
+            e.Graphics.DrawString(tabledata[4], contentFont, Brushes.Black, leftMargin + offset, topMargin + pOffset);
+            contentFont.Dispose();
             // Each row is TableFontOffset (4 mm) high; adding the 0.5 mm line offset gives 4.5 mm
             // per row, so 50 rows take about 225 mm.
             pOffset = pOffset + ReportConstants.TableFontOffset;
@@ -366,7 +376,7 @@ namespace FMU
 
                 // reduce font
                 fontSize--;
-                adjustedFont = null;
+                adjustedFont.Dispose();
                 adjustedFont = new Font(systemFontName, fontSize);
                 stringSize = e.Graphics.MeasureString(stringToDisplay, adjustedFont);
                 intFontWidth = (int)System.Math.Round(stringSize.Width, 0);

@@ -32,17 +32,17 @@ namespace FMU
                     convertedString = TextResources.TextResources.IDS_EXPORTED;
                     break;
                 default:
-                    // Unknown types get the unknown-disk text before any fallback is tried.
-                    if (pdlType == FontData.SupportedPDLType.EMPTY || pdlType == FontData.SupportedPDLType.Unknown_PDL)
+                    // Unknown types, and an original type that has no text of its own either, get
+                    // the unknown-disk text.
+                    if (pdlType == FontData.SupportedPDLType.EMPTY || pdlType == FontData.SupportedPDLType.Unknown_PDL || pdlType == convertPDL)
                     {
                         convertedString = TextResources.TextResources.IDS_FMU_UNKNOW_DISKTYPE;
                         break;
                     }
                     else
                     {
-                        // Calls itself with the original type in both arguments. Every PDL type
-                        // has a case above or is one of the two unknown types, so that call ends
-                        // there.
+                        // Calls itself with the original type in both arguments; that call ends
+                        // in a case above or in the branch before.
                         convertedString = Convert(pdlType, pdlType);
                     }
                     break;

@@ -98,12 +98,20 @@ namespace FMU.View
                 this.BarcodeBtn.IsEnabled = true;
                 this.BarcodeBtn.Opacity = 1;
             }
-            // Print Fonts is only ever enabled here. A disabled state comes from the no-selection
-            // branch above or from SelectionChanged.
+            else
+            {
+                this.BarcodeBtn.IsEnabled = false;
+                this.BarcodeBtn.Opacity = 0.5;
+            }
             if ((this.DiscoveredPrintersList.SelectedItem as PrinterData).InstalledFontCount > 0)
             {
                 this.PrintFontsBtn.IsEnabled = true;
                 this.PrintFontsBtn.Opacity = 1;
+            }
+            else
+            {
+                this.PrintFontsBtn.IsEnabled = false;
+                this.PrintFontsBtn.Opacity = 0.5;
             }
             if (!(this.DiscoveredPrintersList.SelectedItem as PrinterData).PSSupport && !(this.DiscoveredPrintersList.SelectedItem as PrinterData).PCLSupport)
             {
@@ -421,14 +429,14 @@ namespace FMU.View
                         {
                             if (!_printerDataManager._fmuRoot.IsAddDeleteFontSupported(oPrinterData))
                             {
-                                _printerDataManager.GetSelectedPrinterItem().PJLFileAccessAlertRequired = true;
+                                oPrinterData.PJLFileAccessAlertRequired = true;
                             }
                             else
                             {
-                                _printerDataManager.GetSelectedPrinterItem().PJLFileAccessAlertRequired = false;
+                                oPrinterData.PJLFileAccessAlertRequired = false;
                             }
                             FMUDataModel.Logger.Log(string.Format("PrinterListUserControl _backgroundPJLFileAccessControlThread => IPAddress = {0}  PJLFileAccessAlertRequired = {1}",
-                                oPrinterData.IPAddress, _printerDataManager.GetSelectedPrinterItem().PJLFileAccessAlertRequired),
+                                oPrinterData.IPAddress, oPrinterData.PJLFileAccessAlertRequired),
                                 FMUDataModel.Logger.Severity.Info, true);
                         }
                     });
@@ -493,6 +501,12 @@ namespace FMU.View
                 {
                     this.PrintFontsBtn.IsEnabled = true;
                     this.PrintFontsBtn.Opacity = 1;
+                }
+                // Save Fonts, disabled for the refresh, follows the printer's fonts again where a
+                // selection without a refresh would leave it.
+                if (tempPrinterData.PSSupport && !tempPrinterData.isLowEndDevice())
+                {
+                    updateButtonStatus();
                 }
             }
             else if (currPrinterIndex == -1 && DiscoveredPrintersList.Items.Count > 0)

@@ -298,9 +298,6 @@ namespace FMU.ViewModel
             // not change.
             try
             {
-                // Saved before the change is attempted, so it is also overwritten when the change
-                // fails or the state is ABOUT.
-                _Prevstate = _state;
                 Logger.Log("ContentManager: State change requested for " + state.ToString());
                 ProcessStateChangeRequest(state, Gateway_IP_State, Subnet_State);
             }
@@ -336,7 +333,9 @@ namespace FMU.ViewModel
                 return;
 
             // Set before SetContent, so if showing the content throws, _state already holds the
-            // new state while the old view stays on screen.
+            // new state while the old view stays on screen. The screen left is kept only for a
+            // real change, not for ABOUT or a view that could not be built.
+            _Prevstate = _state;
             _state = state;
             // A null mapping from an unsupported state throws here, and GoToState catches and logs
             // the exception.
