@@ -43,7 +43,7 @@ namespace FMUController
         /// <param name="AutoExtendSearch">Auto extend search</param>
         public DiscoveryUtility(bool AutoExtendSearch)
         {
-            // Auto extension is read only by DiscoverPrinters() and StopPrinterDiscovery.
+            // Auto extension is read only by DiscoverPrinters().
             AutoExtendNetworkSearch = AutoExtendSearch;
             _dictPrinterProfileData = new PrinterProfileDictionary();
             _listPrinterData = new PrinterListData();
