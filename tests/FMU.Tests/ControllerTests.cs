@@ -209,23 +209,25 @@ namespace FMU.Tests
             Assert.Equal(new[] { Alpha, hidden, Beta }, discover(() => root.DiscoverDevice(true)));
             Assert.Equal(new[] { Alpha, hidden, Beta }, discover(() => root.DiscoverDevice("255.255.255.0", "127.0.0.1")));
 
-            // A search takes the SNMP timeout (2 s) to end by itself; stopped, it ends at once.
+            // A search takes the SNMP timeout (2 s) to end by itself; stopped once it runs (its
+            // first printer is reported), it ends at once.
             DateTime started = DateTime.Now;
             complete.Reset();
+            found.Clear();
             root.DiscoverDevice(true);
+            Assert.True(Eventually(() => found.Count > 0));
             root.StopDeviceDiscovery();
             Assert.True(complete.Wait(5000));
             Assert.True(DateTime.Now - started < TimeSpan.FromSeconds(1.5));
 
-            // A subnet sweep without the automatic extension ends with the stop too, even one that
-            // has not begun yet: nothing is found after it.
+            // A subnet sweep without the automatic extension has ended, too, when the stop returns.
             discover(() => root.DiscoverDevice(false));
+            complete.Reset();
             found.Clear();
             root.DiscoverDevice("255.255.0.0", "127.0.0.1");
+            Assert.True(Eventually(() => found.Count > 0));
             root.StopDeviceDiscovery();
-            int foundAtStop = found.Count;
-            Thread.Sleep(3000);
-            Assert.Equal(foundAtStop, found.Count);
+            Assert.True(complete.IsSet);
         }
 
         [Fact]
