@@ -271,7 +271,7 @@ class Job:
 def serve_tcp(listen, handler):
     while True:
         conn, _ = listen.accept()
-        threading.Thread(target=handler, args=(conn,), daemon=True).start()
+        handler(conn)  # one connection at a time, as a printer takes its jobs, so they spool in order
 
 
 def raw_job(args):
