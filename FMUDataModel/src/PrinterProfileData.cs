@@ -8,7 +8,7 @@ namespace FMUDataModel
         public PrinterProfileData()
         {
         }
-        public PrinterProfileData(string deviceID, string strIndex, int snmpType, int fntNameIndex, int pclLst, int pclFntId, int prt9100, int pclFntLst, int pclMcro, int dc200S, int ramDld, string mimicPath, int pclFmt16, string modelName4Profile, int supportifNoHDD)
+        public PrinterProfileData(string deviceID, string strIndex, int snmpType, int fntNameIndex, int pclLst, int pclFntId, int prt9100, int psFntLst, int pclMcro, int dc200S, int ramDld, string mimicPath, int pclFmt16, string modelName4Profile, int supportifNoHDD)
         {
 
             DeviceID = deviceID;
@@ -24,7 +24,7 @@ namespace FMUDataModel
             PCLList = pclLst;
             PCLFontID = pclFntId;
             Port9100 = prt9100;
-            PSFontList = pclFntLst;
+            PSFontList = psFntLst;
             PCLMacro = pclMcro;
             DC200Series = dc200S;
             RAMDownload = ramDld;
