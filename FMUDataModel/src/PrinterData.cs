@@ -120,8 +120,7 @@ namespace FMUDataModel
         {
             get
             {
-                int fntCount = FontList.PSFontsCount + FontList.PCLFontsCount + FontList.PCLMacroFontsCount;
-                return fntCount;
+                return FontList.PSFontsCount + FontList.PCLFontsCount + FontList.PCLMacroFontsCount;
             }
         }
 
