@@ -32,18 +32,18 @@ namespace FMUDataModel
 
         public T Read()
         {
-            T _backupList = default(T);
+            T result = default(T);
 
             Stream openFileStream = null;
             if (!File.Exists(FileName))
             {
-                return _backupList;
+                return result;
             }
             try
             {
                 openFileStream = new FileStream(FileName, FileMode.Open);
                 BinaryFormatter deserializer = new BinaryFormatter();
-                _backupList = (T)deserializer.Deserialize(openFileStream);
+                result = (T)deserializer.Deserialize(openFileStream);
 
             }
             catch (Exception ex)
@@ -52,13 +52,13 @@ namespace FMUDataModel
                      ex is IOException ||
                      ex is UnauthorizedAccessException)
                 {
-                    return _backupList;
+                    return result;
                 }
                 if (ex is System.Security.SecurityException ||
                     ex is ArgumentNullException ||
                     ex is System.Runtime.Serialization.SerializationException)
                 {
-                    return _backupList;
+                    return result;
                 }
             }
             finally
@@ -69,7 +69,7 @@ namespace FMUDataModel
                 }
             }
            
-            return _backupList;
+            return result;
 
         }
 
