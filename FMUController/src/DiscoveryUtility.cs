@@ -173,7 +173,7 @@ namespace FMUController
             printer.nNameIndex = profileData.FontNameIndex;
             printer.nPCLList = profileData.PCLList;
             printer.PCLFontID = profileData.PCLFontID;
-            printer.lPort9100 = (long)profileData.Port9100;
+            printer.lPort9100 = profileData.Port9100;
             printer.MimicPath = profileData.Mimic;
             printer.PCLMacro = profileData.PCLMacro;
             printer.nConnectivity = 2;

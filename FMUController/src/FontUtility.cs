@@ -661,11 +661,11 @@ loop
                     {
                         if (pPrinterData.lPort9100 == 1)
                         {
-                            nPrintPort = (int)SendToPrinter.Port9100Print(pPrinterData.IPAddress, file);
+                            nPrintPort = SendToPrinter.Port9100Print(pPrinterData.IPAddress, file);
                         }
                         else
                         {
-                            nPrintPort = (int)SendToPrinter.LPRPrint(pPrinterData.IPAddress, file, "FMU", lpPortPrn);
+                            nPrintPort = SendToPrinter.LPRPrint(pPrinterData.IPAddress, file, "FMU", lpPortPrn);
                         }
 
                         if (nPrintPort == 0)
