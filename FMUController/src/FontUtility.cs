@@ -728,7 +728,7 @@ loop
             // at the last '@' are removed; if that '@' is at index 120, characters 120-127 go. The
             // file must contain '@' followed by at least seven characters, or Substring throws.
             // The result is then handled as a type 0x04 macro.
-            if (FontType.Type == 0x05)
+            if (FontType.Type == TYPE_OVERLAY)
             {
                 szFontName = pFontData.FontID.ToString();
                 string szTempMacroFilePath = System.IO.Path.GetTempPath() + "tmpMacroFile.tmp";
