@@ -762,8 +762,7 @@ loop
                         szFontName = strDlg;
                         if (!bExportToFile)
                         {
-                            string tmpPrintFilePath = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
-                            strPCLFilePath = tmpPrintFilePath;
+                            strPCLFilePath = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
                         }
 
                         APPEND_FLAG = true;
@@ -786,8 +785,7 @@ loop
                     bFontNameRenewed = false;
                     if (!bExportToFile)
                     {
-                        string tmpPrintFilePath = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
-                        strPCLFilePath = tmpPrintFilePath;
+                        strPCLFilePath = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
                     }
 
                     // The name must be decimal digits or Convert.ToInt32 throws FormatException;
@@ -812,8 +810,7 @@ loop
             {
                 if (!bExportToFile)
                 {
-                    string tmpPrintFilePath = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
-                    strPrnFilePath = tmpPrintFilePath;
+                    strPrnFilePath = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
                 }
 
                 // The 0x8000 bit marks a binary PFB, which is converted to PFA first. A nonzero
@@ -974,8 +971,7 @@ loop
 
                     if (!bExportToFile)
                     {
-                        string tmpPrnFile = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
-                        strPrnFilePath = tmpPrnFile;
+                        strPrnFilePath = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
                     }
 
                     szTempPubFilePath = System.IO.Path.GetTempPath() + "tmpPcl.tmp";
@@ -1040,8 +1036,7 @@ loop
             // path must contain ".exp" to be kept.
             if (strPrnFilePath.IndexOf(".exp") == -1)
             {
-                string tmpPrintFilePath = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
-                strPrnFilePath = tmpPrintFilePath;
+                strPrnFilePath = System.IO.Path.GetTempPath() + "tmpPrintFile.tmp";
             }
             string szTempOffset = "";
             // The start and end strings must be the same form for a given destination. 0 is the
@@ -1255,9 +1250,6 @@ loop
                 szStartString += outputStringType2;
             }
 
-            string szEscString;
-            int value = FontMacroID;
-
             if (bPCLFontID)
             {
                 if (bIsMacro)
@@ -1269,17 +1261,17 @@ loop
                     {
                         // "&f{id}y" sets the macro ID and "0X" starts the macro definition; the
                         // trailer ends it.
-                        szStartString += string.Format("\x1b&f{0}y0X", value);
+                        szStartString += string.Format("\x1b&f{0}y0X", FontMacroID);
                     }
                     if (bAddPCLMacroID && bDiscPCLMacro)
                     {
-                        szStartString += string.Format("\x1b&f{0}y", value);
+                        szStartString += string.Format("\x1b&f{0}y", FontMacroID);
                     }
                 }
                 else
                 {
                     // "*c{id}D" sets the ID that the font downloaded next will take.
-                    szStartString += string.Format("\x1B*c{0}D", value);
+                    szStartString += string.Format("\x1B*c{0}D", FontMacroID);
                 }
             }
             if (APPEND_FLAG)
@@ -1344,11 +1336,11 @@ loop
                                    pPrinterData.ModelName.IndexOf("3730") > -1 ||
                                    pPrinterData.ModelName.IndexOf("3740") > -1)
                             {
-                                outputStringType3 = string.Format("\x1b&f{0}y1X10X\x1B%-12345X", value);
+                                outputStringType3 = string.Format("\x1b&f{0}y1X10X\x1B%-12345X", FontMacroID);
                             }
                             else
                             {
-                                outputStringType3 = string.Format("\x1b&f{0}y1x10X\x1B%-12345X", value);	//For the others
+                                outputStringType3 = string.Format("\x1b&f{0}y1x10X\x1B%-12345X", FontMacroID);	//For the others
                             }
                         }
                         else
@@ -1366,10 +1358,9 @@ loop
             {
                 outputStringType3 = string.Format("\x1B%-12345X");
             }
-            szEscString = outputStringType3;
             // All characters are ASCII, so the default UTF-8 encoding writes the same bytes as the
             // ASCII header.
-            System.IO.File.AppendAllText(strPCLFilePath, (szEscString));
+            System.IO.File.AppendAllText(strPCLFilePath, (outputStringType3));
 
             return true;
         }
