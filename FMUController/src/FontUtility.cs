@@ -544,8 +544,8 @@ loop
         public eFontErrorCode SendFontToPrinter(PrinterData pPrinterData, FontData pFontData, bool bExportToFile = false, string strExportFilePath = "", FontData.SupportedPDLType FontTypeFlag = FontData.SupportedPDLType.Unknown_PDL)
         {
             bool bPCL, bDiscPCLMacro, bPCLList;
-            int nPrintPort = 0;
-            int lpPortPrn = 0;
+            int nBytesSent = 0;
+            int nJobID = 0;
 
             // PrinterData flags mean on only when they equal 1.
             if (pPrinterData.PCLFontID == 1)
@@ -661,14 +661,14 @@ loop
                     {
                         if (pPrinterData.lPort9100 == 1)
                         {
-                            nPrintPort = SendToPrinter.Port9100Print(pPrinterData.IPAddress, file);
+                            nBytesSent = SendToPrinter.Port9100Print(pPrinterData.IPAddress, file);
                         }
                         else
                         {
-                            nPrintPort = SendToPrinter.LPRPrint(pPrinterData.IPAddress, file, "FMU", lpPortPrn);
+                            nBytesSent = SendToPrinter.LPRPrint(pPrinterData.IPAddress, file, "FMU", nJobID);
                         }
 
-                        if (nPrintPort == 0)
+                        if (nBytesSent == 0)
                         {
                             return eFontErrorCode.eSendFailed;
                         }
@@ -738,9 +738,9 @@ loop
                 string fileTxtPrn = System.IO.File.ReadAllText(szFileName, Encoding.GetEncoding(28591));
                 string szTempPrnFilePath = System.IO.Path.GetTempPath() + "tmpFile.tmp";
 
-                int strLtrDosAt = fileTxtPrn.LastIndexOf('@');
-                string strSection1 = fileTxtPrn.Substring(0, strLtrDosAt);
-                string strSection2 = fileTxtPrn.Substring(strLtrDosAt + 8);
+                int nLastAtIndex = fileTxtPrn.LastIndexOf('@');
+                string strSection1 = fileTxtPrn.Substring(0, nLastAtIndex);
+                string strSection2 = fileTxtPrn.Substring(nLastAtIndex + 8);
                 System.IO.File.WriteAllText(szTempPrnFilePath, strSection1 + strSection2, Encoding.GetEncoding(28591));
 
                 szFileName = szTempPrnFilePath;
@@ -1152,7 +1152,7 @@ loop
             lpszFontName = lpszFontName.Trim();
 
             string dllEscXRXOn_JobSheet_String = "";
-            string outputStringType2 = "";
+            string szDownloadCommands = "";
             if (!bIsMacro)
             {
                 // The UEL (ESC%-12345X) switches the printer to PJL. Non-macro jobs get the
@@ -1175,14 +1175,14 @@ loop
                 case 0:
                     if (bIsMacro)
                     {
-                        outputStringType2 = string.Format(
+                        szDownloadCommands = string.Format(
                             "@PJL FSMKDIR NAME=\"0:\\pcl\"\r\n@PJL FSMKDIR NAME=\"0:\\pcl\\macros\"\r\n@PJL FSDOWNLOAD FORMAT:BINARY NAME=\"0:\\pcl\\macros\\{0}\" SIZE={1}\r\n",
                                lpszFontName,
                                 lFileSize);
                     }
                     else
                     {
-                        outputStringType2 = string.Format(
+                        szDownloadCommands = string.Format(
                             "@PJL FSMKDIR NAME=\"0:\\pcl\"\r\n@PJL FSMKDIR NAME=\"0:\\pcl\\fonts\"\r\n@PJL FSDOWNLOAD FORMAT:BINARY NAME=\"0:\\pcl\\fonts\\{0}\" SIZE={1}\r\n",
                                 lpszFontName,
                                 lFileSize);
@@ -1196,14 +1196,14 @@ loop
                             pPrinterData.ModelName.IndexOf("3610") > -1 ||
                             pPrinterData.ModelName.IndexOf("3615") > -1)
                         {
-                            outputStringType2 = string.Format(
+                            szDownloadCommands = string.Format(
                                "@PJL FSMKDIR NAME=\"0:\\pcl\"\r\n@PJL FSMKDIR NAME=\"0:\\pcl\\macros\"\r\n@PJL FSDOWNLOAD FORMAT:BINARY NAME=\"0:\\pcl\\macros\\{0}\" SIZE={1}\r\n",
                                      lpszFontName,
                                      lFileSize);
                         }
                         else
                         {
-                            outputStringType2 = string.Format(
+                            szDownloadCommands = string.Format(
                                 "@PJL FSMKDIR NAME=\"1:\\pcl\\fonts\"\r\n@PJL FSDOWNLOAD FORMAT:BINARY NAME=\"1:\\pcl\\macros\\{0}\" SIZE={1}\r\n",
                                     lpszFontName,
                                     lFileSize);
@@ -1213,14 +1213,14 @@ loop
                     {
                         if (pPrinterData.ModelName.IndexOf("6605") > -1 || pPrinterData.ModelName.IndexOf("6600") > -1 || pPrinterData.ModelName.IndexOf("3610") > -1 || pPrinterData.ModelName.IndexOf("3615") > -1)
                         {
-                            outputStringType2 = string.Format(
+                            szDownloadCommands = string.Format(
                                 "@PJL FSMKDIR NAME=\"0:\\pcl\" FSMKDIR NAME=\"0:\\pcl\\fonts\"\r\n@PJL FSDOWNLOAD FORMAT:BINARY NAME=\"0:\\pcl\\fonts\\{0}\" SIZE={1}\r\n",
                                 lpszFontName,
                                 lFileSize);
                         }
                         else
                         {
-                            outputStringType2 = string.Format(
+                            szDownloadCommands = string.Format(
                                  "@PJL FSMKDIR NAME=\"1:\\pcl\\fonts\"\r\n@PJL FSDOWNLOAD FORMAT:BINARY NAME=\"1:\\pcl\\fonts\\{0}\" SIZE={1}\r\n",
                                     lpszFontName,
                                     lFileSize);
@@ -1247,7 +1247,7 @@ loop
             // Skipped for destination 2, matching the SIZE count above, which also skips it.
             if (destination != 0x02)
             {
-                szStartString += outputStringType2;
+                szStartString += szDownloadCommands;
             }
 
             if (bPCLFontID)
@@ -1285,7 +1285,7 @@ loop
 
             szStartString = "";
 
-            int value1 = 1024;
+            int nChunkSize = 1024;
             // The body is copied raw in 1024-byte chunks, so binary font data is not re-encoded.
             // ReadBytes returns an empty array at end of file, which ends the loop.
             using (FileStream fs = new FileStream(lpcszFileName, FileMode.Open, FileAccess.Read))
@@ -1295,11 +1295,11 @@ loop
                 {
                     BinaryWriter bw = new BinaryWriter(pstmPrint, new ASCIIEncoding());
 
-                    byte[] bytes = br.ReadBytes(value1);
+                    byte[] bytes = br.ReadBytes(nChunkSize);
                     while (bytes.Length != 0)
                     {
                         bw.Write(bytes);
-                        bytes = br.ReadBytes(value1);
+                        bytes = br.ReadBytes(nChunkSize);
                     }
                 }
                 pstmPrint.Close();
@@ -1307,7 +1307,7 @@ loop
             }
 
 
-            string outputStringType3 = "";
+            string szEndString = "";
 
             // The trailer closes what the header opened. "1x10X" ends the macro definition and
             // makes it permanent; the lowercase x chains the next parameter into the same escape.
@@ -1321,7 +1321,7 @@ loop
                         pPrinterData.ModelName.IndexOf("3610") > -1 ||
                         pPrinterData.ModelName.IndexOf("3615") > -1)
                     {
-                        outputStringType3 = string.Format("\x1B%-12345X");
+                        szEndString = string.Format("\x1B%-12345X");
                     }
                     else
                     {
@@ -1336,31 +1336,31 @@ loop
                                    pPrinterData.ModelName.IndexOf("3730") > -1 ||
                                    pPrinterData.ModelName.IndexOf("3740") > -1)
                             {
-                                outputStringType3 = string.Format("\x1b&f{0}y1X10X\x1B%-12345X", FontMacroID);
+                                szEndString = string.Format("\x1b&f{0}y1X10X\x1B%-12345X", FontMacroID);
                             }
                             else
                             {
-                                outputStringType3 = string.Format("\x1b&f{0}y1x10X\x1B%-12345X", FontMacroID);	//For the others
+                                szEndString = string.Format("\x1b&f{0}y1x10X\x1B%-12345X", FontMacroID);	//For the others
                             }
                         }
                         else
                         {
-                            outputStringType3 = string.Format("\x1B%-12345X");
+                            szEndString = string.Format("\x1B%-12345X");
                         }
                     }
                 }
                 else
                 {
-                    outputStringType3 = string.Format("\x1B*c5F\x1B%-12345X");
+                    szEndString = string.Format("\x1B*c5F\x1B%-12345X");
                 }
             }
             else
             {
-                outputStringType3 = string.Format("\x1B%-12345X");
+                szEndString = string.Format("\x1B%-12345X");
             }
             // All characters are ASCII, so the default UTF-8 encoding writes the same bytes as the
             // ASCII header.
-            System.IO.File.AppendAllText(strPCLFilePath, (outputStringType3));
+            System.IO.File.AppendAllText(strPCLFilePath, (szEndString));
 
             return true;
         }
@@ -1444,7 +1444,7 @@ loop
                 outputString += NAME + fontName + "\"";
                 File.WriteAllText(filename, outputString + "\n", Encoding.ASCII);
 
-                int value1 = 1024;
+                int nChunkSize = 1024;
                 using (FileStream fs = new FileStream(argument, FileMode.Open, FileAccess.Read))
                 {
                     FileStream pstmPrint = new FileStream(filename, FileMode.Append, FileAccess.Write);
@@ -1452,11 +1452,11 @@ loop
                     {
                         BinaryWriter bw = new BinaryWriter(pstmPrint, new ASCIIEncoding());
 
-                        byte[] bytes = br.ReadBytes(value1);
+                        byte[] bytes = br.ReadBytes(nChunkSize);
                         while (bytes.Length != 0)
                         {
                             bw.Write(bytes);
-                            bytes = br.ReadBytes(value1);
+                            bytes = br.ReadBytes(nChunkSize);
                         }
                     }
                     pstmPrint.Close();
@@ -1488,11 +1488,11 @@ loop
             // and IsDirty's Trim cannot meet a null.
             foreach (CommInterop.FontDataClr f in listFontClr)
             {
-                String s = f.FontName;
+                String trimmedName = f.FontName;
                 if(f.FontName != null)
-                    s = f.FontName.Trim();
+                    trimmedName = f.FontName.Trim();
 
-                if (f.FontName != null && s.Length > 0)
+                if (f.FontName != null && trimmedName.Length > 0)
                 {
 
                     // The casts assume the interop codes use the same numbering as FontData's
@@ -1528,8 +1528,8 @@ loop
 
                     if (objFontData.PersistenceType == FontData.SupportedPersistenceType.INRAM)
                     {
-                        String[] A = { pIPAddress, objFontData.PDLType.ToString(), ":Font Name: ", objFontData.FontName, " - Index: ", objFontData.Index.ToString() };
-                        Logger.Log(String.Concat(A));
+                        String[] logParts = { pIPAddress, objFontData.PDLType.ToString(), ":Font Name: ", objFontData.FontName, " - Index: ", objFontData.Index.ToString() };
+                        Logger.Log(String.Concat(logParts));
                     }
                 }
             }
