@@ -269,14 +269,14 @@ namespace FMUController
             // Without a subscriber the saved state of a found printer is not updated.
             if (DiscoveredDevice != null)
             {
-                var obj = (PrinterData)e;
+                var printer = (PrinterData)e;
                 //Update printer's state
-                if (_persistentPrinter.GetPersistentPrinterList().GetPrinterData(obj.IPAddress) != null)
+                if (_persistentPrinter.GetPersistentPrinterList().GetPrinterData(printer.IPAddress) != null)
                 {
-                    obj.SavedState = PrinterData.UserSavedState.Saved;
+                    printer.SavedState = PrinterData.UserSavedState.Saved;
                 }
 
-                DiscoveredDevice(this, obj);
+                DiscoveredDevice(this, printer);
             }
         }
 
