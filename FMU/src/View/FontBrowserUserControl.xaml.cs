@@ -144,9 +144,9 @@ namespace FMU.View
 
                 foreach (String SubDirectory in PathArray)
                 {
-                    Style MonthViewSettingStyle = Application.Current.FindResource("PrinterListButtonStyle") as Style;
+                    Style PathButtonStyle = Application.Current.FindResource("PrinterListButtonStyle") as Style;
                     Button DirBtn = new Button();
-                    DirBtn.Style = MonthViewSettingStyle;
+                    DirBtn.Style = PathButtonStyle;
                     DirBtn.Content = SubDirectory + "\\";
                     DirBtn.FontSize = 14;
                     BtnString = BtnString + SubDirectory + "\\";  //ID 51264. %OpenFolder% was getting appended while console copying.This is the root cause which handled the issue

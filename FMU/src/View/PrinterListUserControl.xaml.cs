@@ -130,7 +130,7 @@ namespace FMU.View
             // ReadyToSend font is one the export cannot write (a print job or a PS form). The break
             // makes one such font win over earlier ReadyToSend fonts, so [outline, EXP] gives
             // false. An empty list also gives false.
-            bool flag = false;
+            bool canSaveFonts = false;
             foreach (FontData item in (this.DiscoveredPrintersList.SelectedItem as PrinterData).FontList)
             {
                 if (item.PersistenceType == FontData.SupportedPersistenceType.ReadyToSend)
@@ -138,15 +138,15 @@ namespace FMU.View
                     if (item.PDLType == FontData.SupportedPDLType.EXP
                         || item.PDLType == FontData.SupportedPDLType.PSForm)
                     {
-                        flag = false;
+                        canSaveFonts = false;
                         break;
                     }
                 }
                 if (item.PersistenceType == FontData.SupportedPersistenceType.ReadyToSend)
-                    flag = true;
+                    canSaveFonts = true;
             }
-            this.SaveFontsBtn.Opacity = flag ? 1.0 : 0.5;
-            this.SaveFontsBtn.IsEnabled = flag;
+            this.SaveFontsBtn.Opacity = canSaveFonts ? 1.0 : 0.5;
+            this.SaveFontsBtn.IsEnabled = canSaveFonts;
         }
 
         public void AddPrinter_Click(object sender, RoutedEventArgs e)
