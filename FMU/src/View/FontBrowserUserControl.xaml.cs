@@ -152,8 +152,7 @@ namespace FMU.View
                     BtnString = BtnString + SubDirectory + "\\";  //ID 51264. %OpenFolder% was getting appended while console copying.This is the root cause which handled the issue
                     DirBtn.Tag = BtnString;
                     DirBtn.Height = 20;
-                    Thickness zeroMarg = new Thickness(0);
-                    DirBtn.BorderThickness = zeroMarg;
+                    DirBtn.BorderThickness = new Thickness(0);
                     this.DirPath.Children.Add(DirBtn);
                     DirBtn.Click += this.DirBtn_Click;
                 }
