@@ -172,10 +172,10 @@ namespace FMU
         private void SendingFontsOnBackgroundThread()
         {
             FMU.ViewModel.PrinterDataManager printerDataManager = _fmuController.GetPrinterDataManager();
-            FMURoot _fmuRoot = printerDataManager._fmuRoot;
+            FMURoot fmuRoot = printerDataManager._fmuRoot;
             // Font count before any change. It is the baseline for deciding when the printer's
             // list reflects all the installs.
-            int existingFontCount = _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count;
+            int existingFontCount = fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count;
             int installedFontCount = 0;
             int removedFonts = 0;
 
@@ -188,17 +188,17 @@ namespace FMU
 
                     // WaitFor_Sec always returns true, so the && only adds a two-second pause
                     // after a successful delete.
-                    if (_fmuRoot.DeleteFont(printerDataManager.GetSelectedPrinterItem().IPAddress, sentFont._fontItem) == 0 && WaitFor_Sec(2))
+                    if (fmuRoot.DeleteFont(printerDataManager.GetSelectedPrinterItem().IPAddress, sentFont._fontItem) == 0 && WaitFor_Sec(2))
                     {
                         // Only after the last item, poll up to five times, five seconds apart
                         // (about 25 s at most), until the printer reports a non-empty font list
                         // again.
                         if (printerDataManager._fontsToSend.Last().Equals(sentFont))
                         {
-                            for (int IndexValue = 0; IndexValue < 5; IndexValue++)
+                            for (int attempt = 0; attempt < 5; attempt++)
                             {
                                 WaitFor_Sec(5);
-                                if (_fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count != 0)
+                                if (fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count != 0)
                                 {
                                     break;
                                 }
@@ -214,10 +214,10 @@ namespace FMU
                     {
                         if (printerDataManager._fontsToSend.Last().Equals(sentFont))
                         {
-                            for (int IndexValue = 0; IndexValue < 5; IndexValue++)
+                            for (int attempt = 0; attempt < 5; attempt++)
                             {
                                 WaitFor_Sec(5);
-                                if (_fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count != 0)
+                                if (fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count != 0)
                                 {
                                     break;
                                 }
@@ -227,7 +227,7 @@ namespace FMU
                         // A failed delete call is rechecked against the printer, because the font
                         // may have gone anyway. Only if it is still there is the item marked
                         // REMOVE_FAILED.
-                        if (_fmuRoot.IsFontRemoved(printerDataManager.GetSelectedPrinterItem().IPAddress, sentFont._fontItem))
+                        if (fmuRoot.IsFontRemoved(printerDataManager.GetSelectedPrinterItem().IPAddress, sentFont._fontItem))
                         {
                             removedFonts++;
                             sentFont.FontState = EnumCollection.State.REMOVED;
@@ -245,7 +245,7 @@ namespace FMU
                 else if (sentFont.FontState == EnumCollection.State.WAITING_TO_SEND)
                 {
                     sentFont.FontState = EnumCollection.State.SENDING;
-                    if (_fmuRoot.AddFont(printerDataManager.GetSelectedPrinterItem(), sentFont._fontItem) == FontUtility.eFontErrorCode.eSuccess && WaitFor_Sec(2))
+                    if (fmuRoot.AddFont(printerDataManager.GetSelectedPrinterItem(), sentFont._fontItem) == FontUtility.eFontErrorCode.eSuccess && WaitFor_Sec(2))
                     {
                         // For Match and batch
                         // Consider as 2 add 1 for OTF and another for MC
@@ -261,13 +261,13 @@ namespace FMU
 
                         if (printerDataManager._fontsToSend.Last().Equals(sentFont))
                         {
-                            for (int IndexValue = 0; IndexValue < 2; IndexValue++)
+                            for (int attempt = 0; attempt < 2; attempt++)
                             {
                                 WaitFor_Sec(3);
                                 // For example, with 3 existing fonts and 2 installs counted, the
                                 // loop stops once the printer lists at least 5, or after two tries
                                 // three seconds apart.
-                                if (_fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count >= installedFontCount + existingFontCount)
+                                if (fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true).Count >= installedFontCount + existingFontCount)
                                 {
                                     break;
                                 }
@@ -277,7 +277,7 @@ namespace FMU
                         {
                             // Refreshes the cached list between installs and paces the printer
                             // with a one-second pause.
-                            _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true);
+                            fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true);
                             WaitFor_Sec(1);
                         }
                         sentFont.FontState = EnumCollection.State.SENT;
@@ -295,7 +295,7 @@ namespace FMU
                     {
                         if (printerDataManager._fontsToSend.Last().Equals(sentFont) && WaitFor_Sec(2))
                         {
-                            _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true);
+                            fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true);
                         }
                         sentFont.FontState = EnumCollection.State.SEND_FAILED;
                         Telemetry.Instance.TrackInstallEvent(false, printerDataManager.GetSelectedPrinterItem().ModelName, sentFont._fontItem.FontName, "16",
@@ -308,17 +308,17 @@ namespace FMU
             // because _fontsToSend is bound to the UI.
             if (installedFontCount > 0)
             {
-                FMUDataModel.FontData FmuNotificationfontData = new FMUDataModel.FontData();
-                FmuNotificationfontData.PDLType = FontData.SupportedPDLType.EMPTY;
-                FmuNotificationfontData.FontName = string.Format(TextResources.TextResources.IDS_FMU_INSTALLING_FONTS, installedFontCount);
-                ViewModel.Data.SendingItem sendingItem = new ViewModel.Data.SendingItem(FmuNotificationfontData, EnumCollection.State.INSTALLING);
+                FMUDataModel.FontData installingRowFont = new FMUDataModel.FontData();
+                installingRowFont.PDLType = FontData.SupportedPDLType.EMPTY;
+                installingRowFont.FontName = string.Format(TextResources.TextResources.IDS_FMU_INSTALLING_FONTS, installedFontCount);
+                ViewModel.Data.SendingItem sendingItem = new ViewModel.Data.SendingItem(installingRowFont, EnumCollection.State.INSTALLING);
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
                     new Action(() =>
                     {
                         _fmuController.GetPrinterDataManager()._fontsToSend.Add(sendingItem);
                     }));
                 int loopcount = 0;
-                bool sucess = false;
+                bool success = false;
 
                 // Eleven passes (loopcount 0 to 10) of six seconds each, so at most about 66
                 // seconds.
@@ -326,18 +326,18 @@ namespace FMU
                 {
                     WaitFor_Sec(6);
                     loopcount++;
-                    FontListData font_List = _fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true);
+                    FontListData fontList = fmuRoot.GetFontList(printerDataManager.GetSelectedPrinterItem().IPAddress, cacheFlag: true);
                     //adding existingFontCount to fontCountvalidation
-                    if (font_List != null && font_List.Count >= installedFontCount + existingFontCount - removedFonts)
+                    if (fontList != null && fontList.Count >= installedFontCount + existingFontCount - removedFonts)
                     {
-                        sucess = true;
+                        success = true;
                         // Last() is taken to be the header row queued above. It is added at
                         // background priority, so it may not be in the list yet when this runs.
                         printerDataManager._fontsToSend.Last().FontState = EnumCollection.State.INSTALLED;
                         break;
                     }
                 }
-                if (!sucess)
+                if (!success)
                 {
                     printerDataManager._fontsToSend.Last().FontState = EnumCollection.State.INSTALLATION_FAILED;
                 }
@@ -370,7 +370,7 @@ namespace FMU
             printerDataManager.GetMemoryFontItems().Clear();
 
             _fmuController.GetStateManager().GoToState(FMUState.SENDING_STATUS);
-            List<FMU.ViewModel.Data.SendingItem> a_SortedListOfFont = new List<FMU.ViewModel.Data.SendingItem>();
+            List<FMU.ViewModel.Data.SendingItem> sortedItems = new List<FMU.ViewModel.Data.SendingItem>();
 
             // Fonts the printer list marked to remove are removed by the worker and fonts ready to
             // send are sent. Fonts of any other persistence type are skipped.
@@ -378,18 +378,18 @@ namespace FMU
             {
                 if (font.PersistenceType == FontData.SupportedPersistenceType.MarkedToRemove)
                 {
-                    a_SortedListOfFont.Add(new FMU.ViewModel.Data.SendingItem(font, EnumCollection.State.WAITING_TO_REMOVE));
+                    sortedItems.Add(new FMU.ViewModel.Data.SendingItem(font, EnumCollection.State.WAITING_TO_REMOVE));
                 }
                 else if (font.PersistenceType == FontData.SupportedPersistenceType.ReadyToSend)
                 {
-                    a_SortedListOfFont.Add(new FMU.ViewModel.Data.SendingItem(font, EnumCollection.State.WAITING_TO_SEND));
+                    sortedItems.Add(new FMU.ViewModel.Data.SendingItem(font, EnumCollection.State.WAITING_TO_SEND));
                 }
             }
 
             // Sorts by FontIndex, highest first, so the worker handles higher indexes before lower
             // ones.
-            a_SortedListOfFont.Sort((item1, item2) => item1.FontIndex > item2.FontIndex ? -1 : (item1.FontIndex < item2.FontIndex ? 1 : 0));
-            foreach (FMU.ViewModel.Data.SendingItem item in a_SortedListOfFont)
+            sortedItems.Sort((item1, item2) => item1.FontIndex > item2.FontIndex ? -1 : (item1.FontIndex < item2.FontIndex ? 1 : 0));
+            foreach (FMU.ViewModel.Data.SendingItem item in sortedItems)
             {
                 printerDataManager._fontsToSend.Add(item);
             }
