@@ -72,8 +72,7 @@ namespace FMU
             SystemEvents_DisplaySettingsChanged(null, null);
 
             // Get the handle to the window, needed to remove the system menu
-            WindowInteropHelper _interopHelper = new WindowInteropHelper(this);
-            IntPtr hwnd = _interopHelper.Handle;
+            IntPtr hwnd = new WindowInteropHelper(this).Handle;
 
             // Clearing WS_SYSMENU removes the title-bar close box, so the window can only be
             // closed through the Close button or OnClosing. The handle exists only once the window
@@ -363,7 +362,6 @@ namespace FMU
         {
             SlideOutSendButton();
             PrinterDataManager printerDataManager = _fmuController.GetPrinterDataManager();
-            FMURoot _fmuRoot = printerDataManager._fmuRoot;
             // Both lists are emptied first, so results from an earlier run never mix with this
             // one.
             printerDataManager._fontsToSend.Clear();
@@ -374,7 +372,7 @@ namespace FMU
 
             // Fonts the printer list marked to remove are removed by the worker and fonts ready to
             // send are sent. Fonts of any other persistence type are skipped.
-            foreach (FontData font in (List<FontData>)printerDataManager.GetSelectedPrinterItem().FontList)
+            foreach (FontData font in printerDataManager.GetSelectedPrinterItem().FontList)
             {
                 if (font.PersistenceType == FontData.SupportedPersistenceType.MarkedToRemove)
                 {
@@ -453,8 +451,8 @@ namespace FMU
         /// </summary>
         public void SetContent(IView content)
         {
-            (ContentContainer.Children as UIElementCollection).Clear();
-            (ContentContainer.Children as UIElementCollection).Add(content as UserControl);
+            ContentContainer.Children.Clear();
+            ContentContainer.Children.Add(content as UserControl);
         }
 
         public void ResetContentSize()
@@ -504,7 +502,6 @@ namespace FMU
             if ((_fmuController.GetStateManager().GetCurrentState() == FMUState.SENDING_STATUS || _fmuController.GetStateManager().GetCurrentState() == FMUState.EXPORT_SENDING_STATUS) && _backgroundSendingThread != null && _backgroundSendingThread.IsAlive == false)
             {
                 PrinterDataManager printerDataManager = _fmuController.GetPrinterDataManager();
-                FMURoot _fmuRoot = printerDataManager._fmuRoot;
                 _backgroundSendingThread = null;
                 if (printerDataManager.GetMemoryFontItems().Count <= 0)
                 {
