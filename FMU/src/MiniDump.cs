@@ -24,8 +24,8 @@ namespace FMU
         {
             // The dump goes under the roaming application data folder so it can be written without
             // administrator rights.
-            String apiDataFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-            String FMU_DataFolder_Path =  apiDataFolder + "\\Obrefen\\";
+            String appDataFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
+            String FMU_DataFolder_Path =  appDataFolder + "\\Obrefen\\";
             if (!Directory.Exists(FMU_DataFolder_Path))  
                 Directory.CreateDirectory(FMU_DataFolder_Path);
             // FileMode.Create overwrites any earlier dump, so only the last unhandled error is
