@@ -32,7 +32,7 @@ namespace FMU
             // kept.
             using (FileStream fs = new FileStream(FMU_DataFolder_Path + "UnhandledDump.dmp", FileMode.Create))
             using (Process proc = Process.GetCurrentProcess())
-            MiniDumpWriteDump(proc.Handle, proc.Id, fs.SafeFileHandle.DangerousGetHandle(), 0, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+            MiniDumpWriteDump(proc.Handle, proc.Id, fs.SafeFileHandle.DangerousGetHandle(), MINIDUMP_TYPE.MiniDumpNormal, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
         }
        /// <summary>
        /// Flag values for the DumpType argument; several can be combined with bitwise OR.
