@@ -92,7 +92,7 @@ namespace FMU.ViewModel
         }
 
         // The gateway IP and subnet are passed on to the printer selection and add printers pages.
-        private Tuple<IViewModel,IView> GetViewModelMapping(FMUState state,string Gateway_IP_State, string Subnet_State)
+        private Tuple<IViewModel,IView> GetViewModelMapping(FMUState state,string gatewayIP, string subnetMask)
         {
             Tuple<IViewModel, IView> viewModelMapping = null;
 
@@ -103,10 +103,10 @@ namespace FMU.ViewModel
                 case FMUState.PRINTER_SELECTION:
                     // Both branches build the same pair; only the gateway argument given to the
                     // user control differs, and null is passed when no gateway was given.
-                    if (Gateway_IP_State != null)
+                    if (gatewayIP != null)
                     {
                         PrinterSelectionVM printerSelectionVM = new PrinterSelectionVM(_viewModelServices);
-                        PrinterListUserControl printerListUserControl = new PrinterListUserControl(_viewModelServices, printerSelectionVM, Gateway_IP_State);
+                        PrinterListUserControl printerListUserControl = new PrinterListUserControl(_viewModelServices, printerSelectionVM, gatewayIP);
                         printerListUserControl.DataContext = printerSelectionVM;
 
                         viewModelMapping = new Tuple<IViewModel, IView>(printerSelectionVM, printerListUserControl);
@@ -124,18 +124,18 @@ namespace FMU.ViewModel
                     // Three constructor forms: gateway and subnet, gateway only, or neither. The
                     // subnet is ignored unless a gateway is also given. AddPrintersVM takes the
                     // subnet mask before the gateway, as FMURoot.DiscoverDevice(subnet, gateway) does.
-                    if (Gateway_IP_State != null && Subnet_State != null)
+                    if (gatewayIP != null && subnetMask != null)
                     {
-                        AddPrintersVM addPrintersVM = new AddPrintersVM(_viewModelServices, Subnet_State, Gateway_IP_State);
+                        AddPrintersVM addPrintersVM = new AddPrintersVM(_viewModelServices, subnetMask, gatewayIP);
                         AddPrintersUserControl addPrintersUserControl = new AddPrintersUserControl(_viewModelServices, addPrintersVM);
                         addPrintersUserControl.DataContext = addPrintersVM;
 
                         viewModelMapping = new Tuple<IViewModel, IView>(addPrintersVM, addPrintersUserControl);
                     }
-                    else if(Gateway_IP_State != null  && Subnet_State == null)
+                    else if(gatewayIP != null  && subnetMask == null)
                     {
                         // With only a gateway, the all-ones mask stands in for the subnet.
-                        AddPrintersVM addPrintersVM = new AddPrintersVM(_viewModelServices, "255.255.255.255", Gateway_IP_State);
+                        AddPrintersVM addPrintersVM = new AddPrintersVM(_viewModelServices, "255.255.255.255", gatewayIP);
                         AddPrintersUserControl addPrintersUserControl = new AddPrintersUserControl(_viewModelServices, addPrintersVM);
                         addPrintersUserControl.DataContext = addPrintersVM;
 
@@ -292,14 +292,14 @@ namespace FMU.ViewModel
         }
 
         // The optional parameters identify the gateway IP address or the subnet.
-        public void GoToState(FMUState state,string Gateway_IP_State = null, string Subnet_State = null)
+        public void GoToState(FMUState state,string gatewayIP = null, string subnetMask = null)
         {
             // A failed state change is only logged, so callers are never told that the screen did
             // not change.
             try
             {
                 Logger.Log("ContentManager: State change requested for " + state.ToString());
-                ProcessStateChangeRequest(state, Gateway_IP_State, Subnet_State);
+                ProcessStateChangeRequest(state, gatewayIP, subnetMask);
             }
             catch (Exception ex)
             {
@@ -319,11 +319,11 @@ namespace FMU.ViewModel
         }
 
         // The gateway IP and subnet are used for the printer pages.
-        private void ProcessStateChangeRequest(FMUState state, string Gateway_IP_State, string Subnet_State)
+        private void ProcessStateChangeRequest(FMUState state, string gatewayIP, string subnetMask)
         {
             // The view model and view are built before the ABOUT check, because that build is what
             // opens the About dialog.
-            Tuple<IViewModel, IView> viewMapping = GetViewModelMapping(state, Gateway_IP_State, Subnet_State);
+            Tuple<IViewModel, IView> viewMapping = GetViewModelMapping(state, gatewayIP, subnetMask);
 
             //3.2.8	- When a tool button to restore previous Export Wizard page is used, 
             //the "Backup Options" warning page erroneously displays the next time a button is used to
