@@ -248,8 +248,8 @@ namespace FMU
         private void PrintContent(PrintPageEventArgs e, ref float pOffset)
         {
             // create line printer
-            Pen linePointer = new Pen(Color.Black);
-            linePointer.Width = 0.2f;
+            Pen linePen = new Pen(Color.Black);
+            linePen.Width = 0.2f;
 
             string[] headings = {TextResources.TextResources.IDS_FMU_FONT_NAME,
                 TextResources.TextResources.IDS_FMU_RES_TYPE,
@@ -258,7 +258,7 @@ namespace FMU
                 TextResources.TextResources.IDS_FMU_LOCATION };
 
             // print the horizontal line
-            PrintHorizontalLine(e, linePointer, ref pOffset);
+            PrintHorizontalLine(e, linePen, ref pOffset);
 
             // get top Y of the top line
             topY = this.bottomY;
@@ -283,7 +283,7 @@ namespace FMU
                 string ID = (rowItem.FontID == -2 || rowItem.PDLType == FontData.SupportedPDLType.PS) ? "" : rowItem.FontID.ToString();
 
                 rowData = new string[5] { rowItem.FontName, reType, ID, pType, stType };
-                PrintHorizontalLine(e, linePointer, ref pOffset);
+                PrintHorizontalLine(e, linePen, ref pOffset);
                 PrintTableContent(e, rowData, ref pOffset);
                 this.itemCount++;
 
@@ -296,11 +296,11 @@ namespace FMU
             }
 
             // draw bottom line
-            PrintHorizontalLine(e, linePointer, ref pOffset);
+            PrintHorizontalLine(e, linePen, ref pOffset);
 
             // draw vertical line
-            PrintVerticalLine(e, linePointer);
-            linePointer.Dispose();
+            PrintVerticalLine(e, linePen);
+            linePen.Dispose();
         }
 
         /// <summary>
