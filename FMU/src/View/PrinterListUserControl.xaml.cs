@@ -324,7 +324,7 @@ namespace FMU.View
                                                     (DiscoveredPrintersList.SelectedItem as PrinterData).IPAddress
                                                     );
 
-                    _viewModel.pupulateFonts(null);
+                    _viewModel.PopulateFonts(null);
                     DiscoveredPrintersList.DataContext = _printerDataManager.GetPrinterItems();
                     _printerDataManager.NotifyFontListUpdated(false);
                     if (DiscoveredPrintersList.Items.Count > _prevIndex)
@@ -410,7 +410,7 @@ namespace FMU.View
                     this.BarcodeBtn.IsEnabled = this.SaveFontsBtn.IsEnabled = false;
                     this.BarcodeBtn.Opacity = this.SaveFontsBtn.Opacity = 0.5;
                 }
-                _viewModel.pupulateFonts(oPrinterData);
+                _viewModel.PopulateFonts(oPrinterData);
                 _printerDataManager.UpdateSelectedPrinterItems(oPrinterData);
 
                 _printerDataManager._selectedPrinterIndex = DiscoveredPrintersList.SelectedIndex;
@@ -479,7 +479,7 @@ namespace FMU.View
                 this.AddFontsBtn.Opacity = 1;
                 PrinterData tempPrinterData = (PrinterData)DiscoveredPrintersList.SelectedItem;
                 // The same printer stays selected, so no SelectionChanged shows the fonts just read.
-                _viewModel.pupulateFonts(tempPrinterData);
+                _viewModel.PopulateFonts(tempPrinterData);
                 _printerDataManager.NotifyFontListUpdated(false);
                 if ((DiscoveredPrintersList.SelectedItem as PrinterData).isLowEndDevice())
                 {

@@ -74,7 +74,7 @@ namespace FMU.ViewModel
         /// <summary>
         /// Shows the fonts of the printer, or none when it is null.
         /// </summary>
-        public void pupulateFonts(PrinterData printer)
+        public void PopulateFonts(PrinterData printer)
         {
             FontList = printer == null ? new ObservableCollection<FontData>() : new ObservableCollection<FontData>(printer.FontList);
         }
