@@ -12,6 +12,6 @@ internal struct CXString
 	[SpecialName]
 	public unsafe static void Destroy(CXString* self)
 	{
-		Module1.gu(self);
+		Module1.DestroyString(self);
 	}
 }

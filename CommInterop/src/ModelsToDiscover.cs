@@ -16,13 +16,13 @@ internal struct ModelsToDiscover
 		// Copying into a null destination is skipped rather than passed to native code.
 		if (self != null)
 		{
-			Module1.ic((NativeVector*) self, (NativeVector*) other);
+			Module1.CopyVector((NativeVector*) self, (NativeVector*) other);
 		}
 	}
 
 	[SpecialName]
 	public unsafe static void Release(ModelsToDiscover* self)
 	{
-		Module1.dj((NativeVector*) self);
+		Module1.ReleaseVector((NativeVector*) self);
 	}
 }

@@ -35,7 +35,7 @@ namespace CommInterop
 			{
 				return;
 			}
-			Module1.he(discovery);
+			Module1.StopDiscovery(discovery);
 			while (Volatile.Read(ref discovery->Running) != 0)
 			{
 				Thread.Sleep(20);
@@ -44,7 +44,7 @@ namespace CommInterop
 			{
 				GCHandle.FromIntPtr(discovery->Callback).Free();
 			}
-			Module1.gu(&discovery->Community);
+			Module1.DestroyString(&discovery->Community);
 			ModelsToDiscover.Release(&discovery->Models);
 			NativeStd.NativeVector.Release(&discovery->Found);
 			Module1.delete(discovery, (uint) sizeof(DeviceDiscovery));

@@ -9,7 +9,7 @@ namespace CommInterop
 		// Methods
 		public unsafe void DiscoverLocalDevicesClr()
 		{
-			Module1.hh(this.m_poDeviceDiscovery);
+			Module1.DiscoverLocalDevices(this.m_poDeviceDiscovery);
 			// Keeps this object alive until the native call returns, so a finalizer cannot release
 			// the native object mid-call.
 			GC.KeepAlive(this);
@@ -34,7 +34,7 @@ namespace CommInterop
 			// A null native object makes the call a no-op instead of crashing in native code.
 			if (poDeviceDiscovery != null)
 			{
-				Module1.hf(poDeviceDiscovery);
+				Module1.ExtendSearchAutomatically(poDeviceDiscovery);
 			}
 			GC.KeepAlive(this);
 		}
@@ -64,7 +64,7 @@ namespace CommInterop
 			DeviceDiscovery* poDeviceDiscovery = this.m_poDeviceDiscovery;
 			if (poDeviceDiscovery != null)
 			{
-				Module1.hh(poDeviceDiscovery);
+				Module1.DiscoverLocalDevices(poDeviceDiscovery);
 			}
 			GC.KeepAlive(this);
 		}
@@ -74,7 +74,7 @@ namespace CommInterop
 			DeviceDiscovery* poDeviceDiscovery = this.m_poDeviceDiscovery;
 			if (poDeviceDiscovery != null)
 			{
-				Module1.he(poDeviceDiscovery);
+				Module1.StopDiscovery(poDeviceDiscovery);
 			}
 			GC.KeepAlive(this);
 		}

@@ -34,7 +34,7 @@ namespace CommInterop
 			{
 				if (printingDevicePtr != null)
 				{
-					device = Module1.hd(printingDevicePtr);
+					device = Module1.ConstructDevice(printingDevicePtr);
 				}
 				constructed = true;
 			}
@@ -67,7 +67,7 @@ namespace CommInterop
 			PrintingDevice* devicePtr = this.m_poPrintingDevice;
 			if (devicePtr != null)
 			{
-				Module1.hc(devicePtr);
+				Module1.DestroyDevice(devicePtr);
 				Module1.delete((void*) devicePtr, 80u);
 			}
 			// Clearing the pointer makes a second Destroy a no-op instead of a double delete.
@@ -87,7 +87,7 @@ namespace CommInterop
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool ConvertHostNameToDNSClr()
 		{
-			bool flag = Module1.hq(this.m_poPrintingDevice);
+			bool flag = Module1.ConvertHostNameToDNS(this.m_poPrintingDevice);
 			GC.KeepAlive(this);
 			return flag;
 		}
@@ -116,56 +116,56 @@ namespace CommInterop
 			// Every string accessor reads a CXString at a fixed byte offset into the native
 			// record; offsets must match the native layout, for example manufacturer at 0, IP
 			// address at 4 and device id at 40.
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 40)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 40)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetDNSName()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 8)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 8)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetExpiration()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 48)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 48)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetIPAddress()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 4)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 4)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetManufacturer()
 		{
-			string str = new string(Module1.gv((CXString*) this.m_poPrintingDevice));
+			string str = new string(Module1.GetChars((CXString*) this.m_poPrintingDevice));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetName()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 0x14)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 0x14)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetNetworkMask()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 12)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 12)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetProduct()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 0x1c)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 0x1c)));
 			GC.KeepAlive(this);
 			return str;
 		}
@@ -175,35 +175,35 @@ namespace CommInterop
 		/// </summary>
 		public unsafe string SetRouter()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 0x10)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 0x10)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetSysObjId()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 52)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 52)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetUsbProductId()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 60)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 60)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetUsbPnpId()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 64)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 64)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetUsbVendorId()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 56)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 56)));
 			GC.KeepAlive(this);
 			return str;
 		}
@@ -211,7 +211,7 @@ namespace CommInterop
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsObrefenDeviceClr()
 		{
-			bool flag = Module1.hp(this.m_poPrintingDevice);
+			bool flag = Module1.IsObrefenDevice(this.m_poPrintingDevice);
 			GC.KeepAlive(this);
 			return flag;
 		}
@@ -351,28 +351,28 @@ namespace CommInterop
 
 		public unsafe string GetCustomName()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 24)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 24)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetLocation()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 32)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 32)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetContact()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 36)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 36)));
 			GC.KeepAlive(this);
 			return str;
 		}
 
 		public unsafe string GetAuthorizedUser()
 		{
-			string str = new string(Module1.gv((CXString*) (((byte*) this.m_poPrintingDevice) + 44)));
+			string str = new string(Module1.GetChars((CXString*) (((byte*) this.m_poPrintingDevice) + 44)));
 			GC.KeepAlive(this);
 			return str;
 		}

@@ -17,14 +17,14 @@ namespace NativeStd
 			// Copying into a null destination is skipped rather than passed to native code.
 			if (self != null)
 			{
-				Module1.ie(self, other);
+				Module1.CopyDeque(self, other);
 			}
 		}
 
 		[SpecialName]
 		public unsafe static void Release(NativeDeque* self)
 		{
-			Module1.eh(self);
+			Module1.ReleaseDeque(self);
 		}
 	}
 }

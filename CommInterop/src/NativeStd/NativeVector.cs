@@ -15,14 +15,14 @@ namespace NativeStd
 		{
 			if (self != null)
 			{
-				Module1.ic(self, other);
+				Module1.CopyVector(self, other);
 			}
 		}
 
 		[SpecialName]
 		public unsafe static void Release(NativeVector* self)
 		{
-			Module1.dj(self);
+			Module1.ReleaseVector(self);
 		}
 	}
 }
