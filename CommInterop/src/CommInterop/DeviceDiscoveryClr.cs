@@ -42,9 +42,9 @@ namespace CommInterop
 		/// <summary>
 		/// Native state is released only on explicit Dispose; the false path frees nothing.
 		/// </summary>
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				this.Destroy();
 			}

@@ -387,9 +387,9 @@ namespace CommInterop
 			return (ColorSupportClr) (*(int*) (((byte*) this.m_poPrintingDevice) + 76));
 		}
 
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				this.Destroy();
 			}
