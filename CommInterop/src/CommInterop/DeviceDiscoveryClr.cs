@@ -22,10 +22,8 @@ namespace CommInterop
 		/// </summary>
 		public unsafe void DiscoveryCallback(DiscoveryCallbackTypeClr eType, PrintingDevice* pDeviceFound, void* pVoid)
 		{
-			IntPtr ptr;
 			PrintingDeviceClr pDevice = new PrintingDeviceClr(pDeviceFound);
-			ptr = new IntPtr(pVoid);
-			this.m_oDeviceDiscoveryCallbackDelegateClr(eType, pDevice, ptr);
+			this.m_oDeviceDiscoveryCallbackDelegateClr(eType, pDevice, new IntPtr(pVoid));
 		}
 
 		public unsafe void ExtendSearchAutomaticallyClr()

@@ -32,8 +32,7 @@ namespace CommInterop
 		/// </summary>
 		public int IsFontsLoaded()
 		{
-			bool flag = true;
-			if (this._FontsNotApplicable == flag)
+			if (this._FontsNotApplicable)
 			{
 				return 1;
 			}

@@ -221,8 +221,7 @@ namespace CommInterop
 		public bool op_Equality(PrintingDeviceClr kroRightHandSide)
 		{
 			// Two devices are equal when both IP address and name match; both stay usable.
-			bool flag2 = (this.GetIPAddress() == kroRightHandSide.GetIPAddress()) && (this.GetName() == kroRightHandSide.GetName());
-			return flag2;
+			return (this.GetIPAddress() == kroRightHandSide.GetIPAddress()) && (this.GetName() == kroRightHandSide.GetName());
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
