@@ -44,7 +44,7 @@ namespace CommInterop
 				// not leak.
 				if (!constructed)
 				{
-					Module1.delete((void*) printingDevicePtr, 80u);
+					Module1.delete(printingDevicePtr, 80u);
 				}
 			}
 			this.m_poPrintingDevice = device;
@@ -68,7 +68,7 @@ namespace CommInterop
 			if (devicePtr != null)
 			{
 				Module1.DestroyDevice(devicePtr);
-				Module1.delete((void*) devicePtr, 80u);
+				Module1.delete(devicePtr, 80u);
 			}
 			// Clearing the pointer makes a second Destroy a no-op instead of a double delete.
 			this.m_poPrintingDevice = null;
