@@ -87,9 +87,9 @@ namespace CommInterop
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool ConvertHostNameToDNSClr()
 		{
-			bool flag = Module1.ConvertHostNameToDNS(this.m_poPrintingDevice);
+			bool converted = Module1.ConvertHostNameToDNS(this.m_poPrintingDevice);
 			GC.KeepAlive(this);
-			return flag;
+			return converted;
 		}
 
 		public void GetDetailedPrinterInfo()
@@ -211,9 +211,9 @@ namespace CommInterop
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool IsObrefenDeviceClr()
 		{
-			bool flag = Module1.IsObrefenDevice(this.m_poPrintingDevice);
+			bool isObrefen = Module1.IsObrefenDevice(this.m_poPrintingDevice);
 			GC.KeepAlive(this);
-			return flag;
+			return isObrefen;
 		}
 
 		[SpecialName]
