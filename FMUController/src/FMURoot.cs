@@ -160,7 +160,7 @@ namespace FMUController
         {
             // This is null when reading the fonts threw, and the null is still passed to
             // UpdateFontListData.
-            FontListData pList = ReadPrinerFonts(ipAddress,cacheFlag);
+            FontListData pList = ReadPrinterFonts(ipAddress,cacheFlag);
             _persistentPrinter.UpdateFontListData(ipAddress, pList);
             return pList;
         }
@@ -244,7 +244,7 @@ namespace FMUController
         /// <summary>
         /// Calls the Printer Font Controller to read the list of fonts installed on the printer
         /// </summary>
-        private FontListData ReadPrinerFonts(string ipAddress, bool Clearcacheflag = false)
+        private FontListData ReadPrinterFonts(string ipAddress, bool Clearcacheflag = false)
         {
             //Read Font data from the Printer            
             FontListData pList;
