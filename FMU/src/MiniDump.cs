@@ -11,7 +11,7 @@ namespace FMU
         /// values, and zero writes a normal dump.
         /// </summary>
         [DllImport("dbghelp.dll")]
-        public static extern bool  MiniDumpWriteDump(IntPtr hProcess, int ProcessId, IntPtr hFile, int DumpType, IntPtr ExceptionParam, IntPtr UserStreamParam, IntPtr CallackParam);
+        public static extern bool  MiniDumpWriteDump(IntPtr hProcess, int ProcessId, IntPtr hFile, int DumpType, IntPtr ExceptionParam, IntPtr UserStreamParam, IntPtr CallbackParam);
         /// <summary>
         /// Handler for AppDomain.UnhandledException; it writes the dump but does not stop or
         /// rethrow, so the runtime still ends the process afterwards.
